@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Xml;
+using Dradato.Commons.Logging;
+using Dradato.Commons.XML;
+using Dradato.Unity.Commons.PLATFORM;
+using Dradato.Unity.Commons.XML;
+using Dradato.Unity.Commons.XML.PARSERS;
+using UnityEngine;
+
+namespace Dradato.Unity.Model.UI
+{
+    /// <summary>
+    /// 统一管理UI相关配置
+    /// (字体,文字)
+    /// </summary>
+    public class UnityUI : AbstractUnityXMLParser
+    {
+        public const string SYSTEM_FILE_PATH = "DATA/system/ui.xml";//system-level 配置文件
+
+        protected static UnityUI instance;
+
+        public const string DOC_NODE = "docUI";
+
+        /// <summary>
+        /// Fonts
+        /// </summary>
+        protected Dictionary<string, List<UIFont>> uifonts;
+
+        /// <summary>
+        /// Texts
+        /// </summary>
+        protected Dictionary<string, UIText> uitexts;
+
+        protected UnityUI() : base(SYSTEM_FILE_PATH)
+        {
+            uifonts = new Dictionary<string, List<UIFont>>();
+            uitexts = new Dictionary<string, UIText>();
+        }
+
+        public static UnityUI Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new UnityUI();
+                }
+                return instance;
+            }
+        }
+
+        public override void parseNodes()
+        {
+            parseUIFont();
+            parseUIText();
+        }
+
+        /// <summary>
+        /// 异步加载XML
+        /// </summary>
+        public override IEnumerator loadAndParseDocAsync()
+        {
+            // Same order as parseNodes: the document is validated and loaded so rootNode exists
+            // before either parse step queries it. Fonts are parsed before texts.
+            yield return validateDoc();
+            yield return loadDoc();
+            yield return parseUIFont();
+            yield return parseUIText();
+        }
+
+        /// <summary>
+        /// 解析UIFonts
+        /// </summary>
+        protected bool parseUIFont()
+        {
+            XmlNodeList nodes = rootNode.SelectNodes("/" + AbstractXMLParser.ROOT_NODE + "/" + DOC_NODE + "/" +
+                                                     "UIFont");
+            foreach (XmlNode node in nodes)
+            {
+                UIFont uiFont = new UIFont(node);
+                List<UIFont> fonts;
+                // Several UIFont entries may share a LabelID, each for its own languages. They are
+                // kept in file order in one list per label.
+                if (!uifonts.ContainsKey(uiFont.LabelID))
+                {
+                    fonts = new List<UIFont>();
+                    uifonts.Add(uiFont.LabelID, fonts);
+                }
+                else
+                    uifonts.TryGetValue(uiFont.LabelID, out fonts);
+
+                fonts.Add(uiFont);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 解析UITexts
+        /// </summary>
+        protected bool parseUIText()
+        {
+            XmlNodeList nodes = rootNode.SelectNodes("/" + AbstractXMLParser.ROOT_NODE + "/" + DOC_NODE + "/" +
+                                                     "UIText");
+            foreach (XmlNode node in nodes)
+            {
+                UIText uiText = new UIText(node);
+                // Dictionary.Add throws on a repeated Id, so each UIText id must appear only once
+                // in the file, and parsing into the same instance twice also throws.
+                uitexts.Add(uiText.Id, uiText);
+            }
+            return true;
+        }
+
+        #region Font
+
+        public UIFont getFont(string labelid, string localecode)
+        {
+            if (!uifonts.ContainsKey(labelid))
+            {
+                ApplicationLogger.Instance.error("No UIFont with id:" + labelid + " !");
+                // Unknown label and unknown locale both log an error and return null; callers must
+                // handle null.
+                return null;
+            }
+            List<UIFont> fonts = uifonts[labelid];
+            foreach (UIFont font in fonts)
+            {
+                // The first entry in file order whose Languages contains the locale wins, so a
+                // later entry listing the same language is never returned.
+                if (Array.IndexOf(font.Languages, localecode) > -1) return font;
+            }
+            ApplicationLogger.Instance.error("No UIFont for locale:" + localecode + " id:" + labelid + " !");
+            return null;
+        }
+
+        #endregion Font
+
+        #region Text
+
+        public UIText getUITextForLabel(string labelid)
+        {
+            if (uitexts.ContainsKey(labelid))
+            {
+                return uitexts[labelid];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 获取指定语言的文字配置
+        /// </summary>
+        /// <param name="labelid"></param>
+        /// <param name="localecode"></param>
+        /// <returns></returns>
+        public string getLocalizedTextForLabel(string labelid, string localecode)
+        {
+            UIText theText = getUITextForLabel(labelid);
+            // An unknown label returns null without logging, unlike getFont.
+            if (theText == null) return null;
+            return theText.getLocalizedText(localecode);
+        }
+
+        #endregion Text
+    }
+}
