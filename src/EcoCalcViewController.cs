@@ -14,6 +14,8 @@ public class EcoCalcViewController : MonoBehaviour
 	public GameObject setupSliderPrefab;
 	public GameObject setupContainer;
 
+	public EcoItemViewController itemViewController;
+
 	// Use this for initialization
 	void Start()
 	{
@@ -33,6 +35,19 @@ public class EcoCalcViewController : MonoBehaviour
 		transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(width , transform.GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 	}
 
+
+	/// <summary>
+	/// The calculator's button: hands the four sliders' values, as shown, to the item views.
+	/// </summary>
+	public void sendSliderValues()
+	{
+		itemViewController.sendInputsAndShowView(sliderValue("price"), sliderValue("power"), sliderValue("runtime_hours"), sliderValue("runtime_months"));
+	}
+
+	float sliderValue(string id)
+	{
+		return setupContainer.transform.Find(id).GetComponent<EcoSlider>().snapToCutomStep();
+	}
 
 	void initText()
 	{

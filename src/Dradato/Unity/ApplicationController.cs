@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Dradato.Commons.Logging;
-using Dradato.Commons.LogHandler;
 using Dradato.Unity.Components;
 using Dradato.Unity.Debugging;
 using Dradato.Unity.Debugging.Console;

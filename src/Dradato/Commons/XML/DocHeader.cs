@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Dradato.Commons.Utils;
 
 namespace Dradato.Commons.XML
 {

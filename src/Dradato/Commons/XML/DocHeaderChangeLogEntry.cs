@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Dradato.Commons.Utils;
 
 namespace Dradato.Commons.XML
 {

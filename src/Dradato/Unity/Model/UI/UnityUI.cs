@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Xml;
 using Dradato.Commons.Logging;
 using Dradato.Commons.XML;
-using Dradato.Unity.Commons.PLATFORM;
-using Dradato.Unity.Commons.XML;
-using Dradato.Unity.Commons.XML.PARSERS;
 using UnityEngine;
 
 namespace Dradato.Unity.Model.UI

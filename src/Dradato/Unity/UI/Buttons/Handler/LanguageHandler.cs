@@ -2,7 +2,6 @@ using Dradato.Unity.Debugging;
 using Dradato.Unity.UI.Buttons;
 using UnityEngine;
 using UnityEngine.UI;
-using Dradato.Commons.XML.Strings;
 using Dradato.Commons.XML.Config;
 
 namespace Dradato.Unity.UI.Buttons.Handler {

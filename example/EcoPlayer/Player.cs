@@ -1,0 +1,100 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace EcoPlayer
+{
+    /// <summary>
+    /// Runs the app's frames and answers the typed commands: screen, click, slide, frames, wait,
+    /// size, quit.
+    /// </summary>
+    public class Player
+    {
+        public const float FrameTime = 1f / 60f;
+
+        /// <summary>
+        /// Starts LoadingScene and runs frames until MainScene is up.
+        /// </summary>
+        public Player(string streamingAssetsPath)
+        {
+            Engine.Reset();
+            EcoScenes.Start(streamingAssetsPath);
+            for (int i = 0; i < 600 && Engine.ActiveScene != "MainScene"; i++) Engine.Frame(FrameTime);
+            if (Engine.ActiveScene != "MainScene") throw new InvalidOperationException("MainScene did not open");
+            Frames(2);
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Engine.Frame(FrameTime);
+        }
+
+        /// <summary>
+        /// Answers one command; null for quit.
+        /// </summary>
+        public string Run(string line)
+        {
+            string[] words = line.Trim().Split(' ');
+            string rest = line.Trim().Substring(words[0].Length).Trim();
+            switch (words[0])
+            {
+                case "screen": return Screenshot();
+                case "click":
+                    Button b = Find(rest)?.GetComponent<Button>();
+                    if (b == null) return "no active button at " + rest;
+                    b.Press();
+                    Frames(1);
+                    return "clicked " + rest;
+                case "slide":
+                    string name = rest.Substring(0, rest.LastIndexOf(' '));
+                    EcoSlider s = UnityEngine.Object.FindObjectsOfType<EcoSlider>().FirstOrDefault(x => x.name == name);
+                    if (s == null) return "no slider " + name;
+                    s.onDragSlider();
+                    s.slider.value = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
+                    Frames(1);
+                    s.onReleaseSlider();
+                    return name + " = " + s.slider.value.ToString(CultureInfo.InvariantCulture);
+                case "frames": Frames(int.Parse(rest)); return "ok";
+                case "wait": Frames((int)Math.Ceiling(float.Parse(rest, CultureInfo.InvariantCulture) / FrameTime)); return "ok";
+                case "size":
+                    UnityEngine.Screen.width = int.Parse(words[1]);
+                    UnityEngine.Screen.height = int.Parse(words[2]);
+                    Frames(1);
+                    return "ok";
+                case "quit": return null;
+                default: return "commands: screen, click PATH, slide NAME VALUE, frames N, wait SECONDS, size W H, quit";
+            }
+        }
+
+        /// <summary>
+        /// Every active text with its path, then every active slider's value.
+        /// </summary>
+        public string Screenshot()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>())
+            {
+                string t = g is Text ? ((Text)g).text : g is TextMeshProUGUI ? ((TextMeshProUGUI)g).text : null;
+                if (t != null) sb.AppendLine(PathOf(g.transform) + ": " + t.Replace("\n", "\\n"));
+            }
+            foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+                sb.AppendLine(PathOf(s.transform) + " = " + s.value.ToString("0.###", CultureInfo.InvariantCulture));
+            return sb.ToString();
+        }
+
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        public static GameObject Find(string path)
+        {
+            GameObject found = GameObject.Find("/" + path);
+            return found != null && found.activeInHierarchy ? found : null;
+        }
+    }
+}
