@@ -399,7 +399,10 @@ public class EcoCalculation
 
 	public float getP1()
 	{
-		// P1 is scaled by 1000 for display.
+		// P1 is scaled by 1000 for display; before the first calculation no speed is chosen and P is 0.
+		if (ecoPowerAttributes == null) {
+			return 0;
+		}
 		return Convert.ToSingle (ecoPowerAttributes ["P1"]) * 1000;
 	}
 

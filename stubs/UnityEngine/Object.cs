@@ -123,8 +123,13 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
-                return live.OfType<Transform>().Where(t => t.parent == null).Select(t => t.Find(name.TrimStart('/')))
+            {
+                string path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                return live.OfType<Transform>().Where(t => t.parent == null && !t.destroyed && t.name == (slash < 0 ? path : path.Substring(0, slash)))
+                    .Select(t => slash < 0 ? t : t.Find(path.Substring(slash + 1)))
                     .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject;
+            }
             return live.OfType<GameObject>().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 

@@ -76,6 +76,8 @@ namespace Eco.XML
         public override void parseNodes()
         {
             XmlNode content = rootNode.SelectSingleNode(DOC_NODE);
+            itemList = new List<EcoItemElement>();
+            calcBaseContent = new Dictionary<string, EcoLabel>();
 
             foreach (XmlNode info in content.SelectNodes("calcBase/info")) {
                 calcBaseContent[info.Attributes["id"].Value] = new EcoLabel(info);
