@@ -25,6 +25,7 @@ namespace Dradato.Commons.XML.Config
 		public Languages( XmlNode node, bool silent)
 		{
 			xmlNode = node;
+			docXml = node.OwnerDocument;
 			isSilent = silent;
 			parseNodes();
 		}

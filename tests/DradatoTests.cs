@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using Dradato.Commons.Logging;
+using Dradato.Commons.XML;
+using Dradato.Commons.XML.Config;
+using Dradato.Commons.XML.Label;
+using Dradato.Unity.Debugging;
+using Dradato.Unity.Debugging.Console;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Dradato's public calls, as an app makes them, on the shipped DATA/system files.
+/// </summary>
+public class DradatoTests
+{
+    public DradatoTests()
+    {
+        Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+        Engine.Reset();
+    }
+
+    private static void resetUserConfig()
+    {
+        ST4UConfig.Instance.cleanUp();
+        if (Directory.Exists("DATA/user")) Directory.Delete("DATA/user", true);
+    }
+
+    [Fact]
+    public void SettingsAreCopiedToTheUserAndRead()
+    {
+        resetUserConfig();
+        Assert.Equal(120, ST4UConfig.Instance.IdleTimeout);
+        Assert.True(File.Exists("DATA/user/config.xml"));
+        Assert.Equal("en_GB", ST4UConfig.Instance.DefaultLanguage.LocaleCode);
+        Assert.Equal("default", ST4UConfig.Instance.getActiveGraphicPreset().Preset);
+        ST4UConfig.Instance.setActiveGraphicPreset("low");
+        Assert.Equal(1280, ST4UConfig.Instance.getActiveGraphicPreset().Width);
+        Assert.Equal(ApplicationLogger.DebugLevel.Info, ST4UConfig.Instance.DebugLvl);
+        Assert.Equal(1.0f, ST4UConfig.Instance.Input.DragSpeedMultiplier);
+    }
+
+    [Fact]
+    public void UserSettingsOfAnOldVersionAreResetAndLanguagesSynced()
+    {
+        resetUserConfig();
+        ST4UConfig.Instance.cleanUp();
+        string system = File.ReadAllText("DATA/system/config.xml");
+        File.WriteAllText("DATA/user/config.xml", system.Replace("idle=\"120\"", "idle=\"5\"").Replace("version=\"1.0.0\"", "version=\"0.9.0\""));
+        Assert.Equal(120, ST4UConfig.Instance.IdleTimeout);
+
+        // Same version: the user's values stay, its languages follow the system's.
+        ST4UConfig.Instance.cleanUp();
+        File.WriteAllText("DATA/user/config.xml", system.Replace("idle=\"120\"", "idle=\"5\"")
+            .Replace("<language code=\"fr_FR\" isActive=\"true\">Français</language>", "<language code=\"it_IT\" isActive=\"true\">Italiano</language>"));
+        Assert.Equal(5, ST4UConfig.Instance.IdleTimeout);
+        Assert.Equal(new[] { "de_DE", "en_GB", "fr_FR" }, ST4UConfig.Instance.AllLanguages.Select(l => l.LocaleCode).OrderBy(c => c));
+        Assert.Contains("fr_FR", File.ReadAllText("DATA/user/config.xml"));
+        Assert.DoesNotContain("it_IT", File.ReadAllText("DATA/user/config.xml"));
+    }
+
+    [Fact]
+    public void LabelsAreGivenInTheCurrentLanguageWithFallback()
+    {
+        LabelXMLParser labels = LabelXMLParser.Instance;
+        labels.CurrentLanguage = "de_DE";
+        Assert.Equal("Konsole", labels.getLabelText("console_title"));
+        labels.CurrentLanguage = "it_IT";
+        Assert.Equal("Console", labels.getLabelText("console_title"));
+        Assert.Null(labels.getLabelText("no_such_label"));
+    }
+
+    [Fact]
+    public void XmlDocumentsKeepHeaderAndChangeLog()
+    {
+        Directory.CreateDirectory("DATA/work");
+        File.WriteAllText("DATA/work/header.xml", "<docHeader version=\"1.0.0\" application=\"Eco\"><name>Header</name><changelog /></docHeader>");
+        XMLSnippetFactory factory = new XMLSnippetFactory("DATA/work/");
+        DocHeader header = factory.loadSnippet<DocHeader>("header.xml");
+        header.setLogEntry("1.1.0", "me", "more", "2026-12-14");
+        factory.saveSnippet();
+        DocHeader again = factory.loadSnippet<DocHeader>("header.xml");
+        Assert.Equal("me", again.getLogEntry("1.1.0").Author);
+        Assert.Equal("Eco", again.AppName);
+
+        File.WriteAllText("DATA/work/index.xml", "<index><version>2.0</version><appid>eco</appid></index>");
+        DownloadIndexXMLParser index = new DownloadIndexXMLParser("DATA/work/index.xml");
+        Assert.Equal("2.0", index.getVersion());
+        Assert.Null(index.AppKey);
+    }
+
+    /// <summary>Lets UnityLogger take the shared logger's place, as it does when an app asks for it first.</summary>
+    private class FreshLogger : ApplicationLogger
+    {
+        public static void forget() { instance = null; }
+    }
+
+    [Fact]
+    public void LoggerFiltersByLevelAndWritesItsFile()
+    {
+        FreshLogger.forget();
+        UnityLogger logger = UnityLogger.Instance;
+        ApplicationLogger.setCurrentDebugLevel("warning");
+        logger.log(ApplicationLogger.DebugLevel.Info, "hidden info");
+        logger.error("shown error");
+        logger.log(ApplicationLogger.DebugLevel.All, "always");
+        ApplicationLogger.setCurrentDebugLevel(4);
+        logger.log(ApplicationLogger.DebugLevel.Verbose, "never verbose");
+        Assert.Throws<ArgumentException>(() => ApplicationLogger.setCurrentDebugLevel("loud"));
+        ApplicationLogger.setCurrentDebugLevel("info");
+        string log = string.Join("\n", Directory.GetFiles("DATA/logs/").Select(File.ReadAllText));
+        Assert.Contains("[ERROR] shown error", log);
+        Assert.Contains("[ALL] always", log);
+        Assert.DoesNotContain("hidden info", log);
+        Assert.DoesNotContain("never verbose", log);
+    }
+
+    private static Dradato.Unity.Debugging.Console.Console console()
+    {
+        GameObject holder = new GameObject("Holder");
+        holder.SetActive(false);
+        GameObject panel = new GameObject(Dradato.Unity.Debugging.Console.Console.GAME_OBJECT_NAME, typeof(RectTransform));
+        panel.transform.SetParent(holder.transform);
+        Dradato.Unity.Debugging.Console.Console c = panel.AddComponent<Dradato.Unity.Debugging.Console.Console>();
+        c.headlineComponent = new GameObject("Headline").AddComponent<Text>();
+        c.outputComponent = new GameObject("Output").AddComponent<Text>();
+        c.inputComponent = new GameObject("Input").AddComponent<InputField>();
+        holder.SetActive(true);
+        return c;
+    }
+
+    private static void type(Dradato.Unity.Debugging.Console.Console c, string input, KeyCode key = KeyCode.Return)
+    {
+        if (input != null) c.inputComponent.text = input;
+        Engine.SendEvent(new UnityEngine.Event { type = EventType.KeyDown, keyCode = key });
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ConsoleRunsTypedCommandsWithHistoryAndCompletion()
+    {
+        Dradato.Unity.Debugging.Console.Console c = console();
+        c.show();
+        type(c, "dlvl error");
+        Assert.Contains("Set Current Debug Level to: Error", c.outputComponent.text);
+        type(c, "nothing");
+        Assert.Contains("Command 'nothing' not found!", c.outputComponent.text);
+        type(c, null, KeyCode.UpArrow);
+        type(c, null, KeyCode.UpArrow);
+        Assert.Equal("dlvl error", c.inputComponent.text);
+        type(c, "he", KeyCode.Tab);
+        Assert.Equal("help", c.inputComponent.text);
+        type(c, "clear");
+        Assert.DoesNotContain("dlvl", c.outputComponent.text);
+        FreshLogger.forget();
+        UnityLogger.Instance.error("echoed in the console");
+        Assert.Contains("echoed in the console", c.outputComponent.text);
+        ApplicationLogger.setCurrentDebugLevel("info");
+    }
+}
