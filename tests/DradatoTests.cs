@@ -160,3 +160,22 @@ public class DradatoTests
         ApplicationLogger.setCurrentDebugLevel("info");
     }
 }
+
+public class DynamicShapeTests
+{
+    [Fact]
+    public void StaticShapesShareOnePooledMeshUntilTheLastIsDestroyed()
+    {
+        Engine.Reset();
+        Dradato.Unity.DynamicShapes.VertexMeshPool.destory();
+        Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI a = new GameObject("A").AddComponent<Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI>();
+        Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI b = new GameObject("B").AddComponent<Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI>();
+        Engine.Frame();
+        Assert.Same(a.generatedMesh, b.generatedMesh);
+        Assert.Equal(0, a.generatedMesh.triangles.Length % 3);
+        Assert.Same(a.generatedMesh, a.GetComponent<CanvasRenderer>().mesh);
+        Assert.Equal(2, Dradato.Unity.DynamicShapes.VertexMeshPool.find(a).Value.referenceCount);
+        UnityEngine.Object.DestroyImmediate(a.gameObject);
+        Assert.Equal(1, Dradato.Unity.DynamicShapes.VertexMeshPool.find(b).Value.referenceCount);
+    }
+}
