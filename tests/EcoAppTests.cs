@@ -184,6 +184,24 @@ public class EcoAppTests
     }
 
     [Fact]
+    public void CalculationMatchesNearestPumpPicksSpeedsAndRejectsZeroPrice()
+    {
+        start();
+        EcoCalculation calc = new EcoCalculation(EcoContentXMLParser.Instance.ItemList[0]);
+        Assert.False(calc.getInputs(0, 0.55f, 10, 12));
+        Assert.True(calc.getInputs(30, 0.5f, 10, 12));
+        // 0.5 kW is nearest the 0.55 kW pump: 0.65 kW for 10 h a day.
+        Assert.Equal(0.65f * 10 * 12 * 30.5f, calc.powerYearExistingPump(), 1);
+        Assert.Equal(new[] { 1500f, 2500f, 3500f }, new[] { calc.N1, calc.N2, calc.N3 });
+        calc.setEcoPowerAttributesBySpeed(calc.N2);
+        Assert.Equal(300 / (calc.moneyYearExistingPump() - calc.moneyYearEcoPump()), calc.getPayback(), 3);
+        Assert.False(calc.notEnoughPower());
+        EcoCalculation weak = new EcoCalculation(EcoContentXMLParser.Instance.ItemList[1]);
+        weak.getInputs(30, 2.2f, 24, 12);
+        Assert.True(weak.notEnoughPower());
+    }
+
+    [Fact]
     public void UserStatsTrackerWritesTimestampedLines()
     {
         Directory.SetCurrentDirectory(AppContext.BaseDirectory);
