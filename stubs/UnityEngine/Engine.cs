@@ -107,11 +107,11 @@ namespace UnityEngine
             if (!awoken.Add(c)) return;
             if (c is MonoBehaviour) Invoke(c, "Awake");
         }
-        internal static void Enable(Component c, bool enabledOnly = false)
+        internal static void Enable(Component c)
         {
             if (c is Behaviour b && b.enabledFlag && !c.destroyed && c is MonoBehaviour) Invoke(c, "OnEnable");
         }
-        internal static void Disable(Component c, bool enabledOnly = false)
+        internal static void Disable(Component c)
         {
             if (c is Behaviour b && b.enabledFlag && c is MonoBehaviour) Invoke(c, "OnDisable");
         }

@@ -179,7 +179,7 @@ namespace UnityEngine
             {
                 if (enabledFlag == value) return;
                 enabledFlag = value;
-                if (gameObject.activeInHierarchy) { if (value) Engine.Enable(this, true); else Engine.Disable(this, true); }
+                if (gameObject.activeInHierarchy) { if (value) Engine.Enable(this); else Engine.Disable(this); }
             }
         }
         public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
@@ -289,7 +289,6 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-        internal override void copyFrom(Transform t) { base.copyFrom(t); }
     }
 
     public class ScriptableObject : Object { }
