@@ -159,6 +159,19 @@ public class DradatoTests
         Assert.Contains("echoed in the console", c.outputComponent.text);
         ApplicationLogger.setCurrentDebugLevel("info");
     }
+
+    [Fact]
+    public void ExampleShowsConsoleByBackslashAndFpsDisplayByF11()
+    {
+        FreshLogger.forget();
+        DradatoConsole.Program.Start();
+        Assert.DoesNotContain("[CMD]", DradatoConsole.Program.Enter("fps 30"));
+        DradatoConsole.Program.Enter("\\");
+        Assert.Contains("Set Max FPS to: 30", DradatoConsole.Program.Enter("fps 30"));
+        Assert.Equal(30, Application.targetFrameRate);
+        Assert.Matches("^60 FPS \\(16\\.\\d ms\\)\nRAM Used:", DradatoConsole.Program.Enter("F11"));
+        Assert.False(Dradato.Unity.Scene.AbstractSceneController.FindObjectsOfType<DradatoConsole.DemoScene>()[0].IsLoadingAssets);
+    }
 }
 
 public class DynamicShapeTests

@@ -55,7 +55,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
-            foreach (Behaviour b in behaviours()) if (!started.Contains(b) && b.isActiveAndEnabled) { started.Add(b); Invoke(b, "Start"); }
+            startPending();
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled) Invoke(b, "FixedUpdate");
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled && started.Contains(b)) Invoke(b, "Update");
             foreach (Coroutine c in coroutines.ToList()) c.step();
@@ -79,8 +79,15 @@ namespace UnityEngine
         public static void SendEvent(Event e)
         {
             Event.current = e;
+            startPending();
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled) Invoke(b, "OnGUI");
             Event.current = null;
+        }
+
+        /// <summary>Start comes before a behaviour's first Update or OnGUI.</summary>
+        private static void startPending()
+        {
+            foreach (Behaviour b in behaviours()) if (!started.Contains(b) && b.isActiveAndEnabled) { started.Add(b); Invoke(b, "Start"); }
         }
 
         private static List<Behaviour> behaviours() { return Object.live.OfType<Behaviour>().Where(b => !b.destroyed).ToList(); }
