@@ -185,7 +185,8 @@ public class DynamicShapeTests
         Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI b = new GameObject("B").AddComponent<Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI>();
         Engine.Frame();
         Assert.Same(a.generatedMesh, b.generatedMesh);
-        Assert.Equal(0, a.generatedMesh.triangles.Length % 3);
+        // A fan of 36 points, the last on the first: 35 triangles, kept when the second shape takes the mesh.
+        Assert.Equal(35 * 3, b.generatedMesh.triangles.Length);
         Assert.Same(a.generatedMesh, a.GetComponent<CanvasRenderer>().mesh);
         Assert.Equal(2, Dradato.Unity.DynamicShapes.VertexMeshPool.find(a).Value.referenceCount);
         UnityEngine.Object.DestroyImmediate(a.gameObject);

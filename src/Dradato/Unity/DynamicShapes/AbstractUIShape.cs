@@ -169,8 +169,12 @@ public abstract class AbstractUIShape : AbstractVertexMesh
     vertexHelper = new VertexHelper();
 
     Mesh tmp_Mesh = base.createMesh();
-    // FillMesh copies the helper's vertices and triangles into the mesh.
-    vertexHelper.FillMesh(tmp_Mesh);
+    // FillMesh copies the helper's vertices and triangles into the mesh; a mesh taken from the
+    // pool left the helper empty and keeps its own.
+    if (vertexHelper.currentVertCount > 0)
+    {
+      vertexHelper.FillMesh(tmp_Mesh);
+    }
     canvasRenderer.SetMesh(tmp_Mesh);
 
     return tmp_Mesh;
