@@ -92,7 +92,7 @@ public class DradatoTests
     }
 
     /// <summary>Lets UnityLogger take the shared logger's place, as it does when an app asks for it first.</summary>
-    private class FreshLogger : ApplicationLogger
+    internal class FreshLogger : ApplicationLogger
     {
         public static void forget() { instance = null; }
     }

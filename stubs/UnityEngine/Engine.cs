@@ -230,7 +230,16 @@ namespace UnityEngine
                 return copy;
             }
             if (!value.GetType().IsSerializable && !(value is Object)) return value;
+            (value as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             object clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+            if (clone is ISerializationCallbackReceiver receiver)
+            {
+                // As Unity's Instantiate does, the copy is rebuilt from its serialized fields alone.
+                for (Type t = clone.GetType(); t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.IsNotSerialized) f.SetValue(clone, null);
+                receiver.OnAfterDeserialize();
+            }
             if (clone is Object o) { o.destroyed = false; Object.live.Add(o); typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, Object.nextInstanceId()); }
             return clone;
         }
