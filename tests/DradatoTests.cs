@@ -192,4 +192,32 @@ public class DynamicShapeTests
         UnityEngine.Object.DestroyImmediate(a.gameObject);
         Assert.Equal(1, Dradato.Unity.DynamicShapes.VertexMeshPool.find(b).Value.referenceCount);
     }
+
+    [Fact]
+    public void EveryShapeBuildsItsMeshAndTheRectangleFollowsItsHandles()
+    {
+        Engine.Reset();
+        foreach (Type shape in new[] { typeof(Dradato.Unity.DynamicShapes.Primitives.Flat.CircleShape), typeof(Dradato.Unity.DynamicShapes.Primitives.UI.CircleOutlineUI),
+            typeof(Dradato.Unity.DynamicShapes.Primitives.Flat.RectangleShape), typeof(Dradato.Unity.DynamicShapes.Primitives.UI.RectangleOutlineUI), typeof(Dradato.Unity.DynamicShapes.Primitives.UI.LineUI) })
+        {
+            Dradato.Unity.DynamicShapes.AbstractVertexMesh mesh = (Dradato.Unity.DynamicShapes.AbstractVertexMesh)new GameObject(shape.Name).AddComponent(shape);
+            Engine.Frame();
+            Assert.True(mesh.generatedMesh.triangles.Length > 0 && mesh.generatedMesh.triangles.Length % 3 == 0, shape.Name);
+        }
+
+        GameObject go = new GameObject("Rectangle");
+        go.SetActive(false);
+        Dradato.Unity.DynamicShapes.Primitives.UI.RectangleShapeUI rectangle = go.AddComponent<Dradato.Unity.DynamicShapes.Primitives.UI.RectangleShapeUI>();
+        rectangle.updateBehaviour = Dradato.Unity.DynamicShapes.UpdateBehaviour.Vertices;
+        rectangle.vertices = new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 10, 0), new Vector3(0, 10, 0) };
+        Dradato.Unity.DynamicShapes.Animation.RectangleAnimInterface handles = go.AddComponent<Dradato.Unity.DynamicShapes.Animation.RectangleAnimInterface>();
+        go.SetActive(true);
+        Engine.Frame();
+        Assert.Equal(new Vector3(10, 10, 0), handles.upperRight);
+        handles.upperRight = new Vector3(20, 15, 0);
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Equal(new Vector3(20, 15, 0), rectangle.GetComponent<CanvasRenderer>().mesh.vertices[2]);
+        Assert.Equal(new Vector2(20, 15), ((RectTransform)rectangle.transform).sizeDelta);
+    }
 }
