@@ -28,6 +28,7 @@ namespace DradatoConsole
 
         private IEnumerator applySettings()
         {
+            // A frame first: the queue drops a routine only after its first step.
             yield return null;
             ApplicationLogger.setCurrentDebugLevel((int)ST4UConfig.Instance.DebugLvl);
             Application.targetFrameRate = ST4UConfig.Instance.getActiveGraphicPreset().MaxFPS;

@@ -61,8 +61,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList()) c.step();
             coroutines.RemoveAll(c => c.done);
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled && started.Contains(b)) Invoke(b, "LateUpdate");
-            if (Event.current != null) foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled) Invoke(b, "OnGUI");
-            Event.current = null;
+            if (Event.current != null) SendEvent(Event.current);
             Input.EndFrame();
             foreach (Object o in pendingDestroy.ToList()) if (!o.destroyed) o.destroyNow();
             pendingDestroy.Clear();
@@ -196,13 +195,19 @@ namespace UnityEngine
 
         private static void copyFields(object from, object to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            foreach (FieldInfo f in fieldsOf(from.GetType(), typeof(Component)))
+            {
+                object value = f.GetValue(from);
+                f.SetValue(to, copyValue(value, f.FieldType, map));
+            }
+        }
+
+        /// <summary>The instance fields that a type declares and its bases up to, not including, stop (or Object).</summary>
+        internal static IEnumerable<FieldInfo> fieldsOf(Type type, Type stop)
+        {
+            for (Type t = type; t != null && t != stop && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Object)) continue;
-                    object value = f.GetValue(from);
-                    f.SetValue(to, copyValue(value, f.FieldType, map));
-                }
+                    yield return f;
         }
 
         private static object copyValue(object value, Type type, Dictionary<object, object> map)
@@ -235,9 +240,7 @@ namespace UnityEngine
             if (clone is ISerializationCallbackReceiver receiver)
             {
                 // As Unity's Instantiate does, the copy is rebuilt from its serialized fields alone.
-                for (Type t = clone.GetType(); t != null; t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.IsNotSerialized) f.SetValue(clone, null);
+                foreach (FieldInfo f in fieldsOf(clone.GetType(), null)) if (f.IsNotSerialized) f.SetValue(clone, null);
                 receiver.OnAfterDeserialize();
             }
             if (clone is Object o) { o.destroyed = false; Object.live.Add(o); typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, Object.nextInstanceId()); }

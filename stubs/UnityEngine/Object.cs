@@ -103,9 +103,8 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             // Unity's serializer gives each serialized event field an empty event.
-            for (Type t = type; t != typeof(Component); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.FieldType == typeof(Events.UnityEvent) && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField)))) f.SetValue(c, new Events.UnityEvent());
+            foreach (FieldInfo f in Engine.fieldsOf(type, typeof(Component)))
+                if (f.FieldType == typeof(Events.UnityEvent) && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField)))) f.SetValue(c, new Events.UnityEvent());
             components.Add(c);
             return c;
         }
