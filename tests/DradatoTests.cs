@@ -40,6 +40,7 @@ public class DradatoTests
         Assert.Equal(1280, ST4UConfig.Instance.getActiveGraphicPreset().Width);
         Assert.Equal(ApplicationLogger.DebugLevel.Info, ST4UConfig.Instance.DebugLvl);
         Assert.Equal(1.0f, ST4UConfig.Instance.Input.DragSpeedMultiplier);
+        Assert.StartsWith("http://localhost:8080/api/v1/requestupdate/dev?appid=eco", ST4UConfig.Instance.Updating.getRequest(Updating.Request.ContentUpdate, "1.0.0", "de_DE"));
     }
 
     [Fact]
@@ -107,14 +108,16 @@ public class DradatoTests
         logger.error("shown error");
         logger.log(ApplicationLogger.DebugLevel.All, "always");
         ApplicationLogger.setCurrentDebugLevel(4);
-        logger.log(ApplicationLogger.DebugLevel.Verbose, "never verbose");
+        logger.log(ApplicationLogger.DebugLevel.Verbose, "shown verbose");
+        logger.log(ApplicationLogger.DebugLevel.EditorLog, "never editor");
         Assert.Throws<ArgumentException>(() => ApplicationLogger.setCurrentDebugLevel("loud"));
         ApplicationLogger.setCurrentDebugLevel("info");
         string log = string.Join("\n", Directory.GetFiles("DATA/logs/").Select(File.ReadAllText));
         Assert.Contains("[ERROR] shown error", log);
         Assert.Contains("[ALL] always", log);
         Assert.DoesNotContain("hidden info", log);
-        Assert.DoesNotContain("never verbose", log);
+        Assert.Contains("[VERBOSE] shown verbose", log);
+        Assert.DoesNotContain("never editor", log);
     }
 
     private static Dradato.Unity.Debugging.Console.Console console()
@@ -204,6 +207,8 @@ public class DynamicShapeTests
             Engine.Frame();
             Assert.True(mesh.generatedMesh.triangles.Length > 0 && mesh.generatedMesh.triangles.Length % 3 == 0, shape.Name);
         }
+        // A half outline of 12 segments ends at 180°, as the filled circle does.
+        Assert.Equal(-50, Dradato.Unity.CaldaNix.MathVertex.circleOutline(50, 12, 180, 2)[12 * 6 - 1].y, 3);
 
         GameObject go = new GameObject("Rectangle");
         go.SetActive(false);

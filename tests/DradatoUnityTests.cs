@@ -49,13 +49,18 @@ public class DradatoUnityTests
         public void idleTimeoutStop() { heard.Add("stop"); }
     }
 
+    private class TestApplication : ApplicationController
+    {
+        public override void teaserTimeoutReached() { ((TestScene)CurrentSceneController).heard.Add("teaser"); }
+    }
+
     [Fact]
     public void SceneHearsLanguageAndIdleThenLoadsTheNextWithProgress()
     {
         // The app reads its settings first; the timeouts are taken from them.
-        int idle = ST4UConfig.Instance.IdleTimeout;
+        int teaser = ST4UConfig.Instance.TeaserTimeout;
         new GameObject(ApplicationController.GAME_OBJECT_SYSTEM_CANVAS);
-        new GameObject(ApplicationController.GAME_OBJECT_NAME).AddComponent<DradatoConsole.DemoApplication>();
+        new GameObject(ApplicationController.GAME_OBJECT_NAME).AddComponent<TestApplication>();
         GameObject holder = new GameObject("Scene");
         TestScene scene = holder.AddComponent<TestScene>();
         holder.AddComponent<TimeoutController>();
@@ -65,19 +70,19 @@ public class DradatoUnityTests
 
         ApplicationController.Instance.changeLanguage("de_DE");
         ApplicationController.Instance.changeLanguage("de_DE");
-        Engine.Frame(idle + 1);
+        Engine.Frame(teaser + 1);
         Engine.Frame();
         pointerEvent(EventType.MouseMove);
         ApplicationController.Instance.StartCoroutine(ApplicationController.CoroutineChain(
             ApplicationController.CoroutineDelaySeconds(() => scene.heard.Add("later"), 1f),
             ApplicationController.CoroutineDoAction(() => scene.heard.Add("then"))));
         Engine.Frame(0.5f);
-        Assert.Equal(new[] { "de_DE", "idle", "stop" }, scene.heard);
+        Assert.Equal(new[] { "de_DE", "idle", "teaser", "stop" }, scene.heard);
         Engine.Frame(0.6f);
         Engine.Frame();
         scene.next();
         Engine.Frame();
-        Assert.Equal(new[] { "de_DE", "idle", "stop", "later", "then", "loading [ Next ] ...\n90 %" }, scene.heard);
+        Assert.Equal(new[] { "de_DE", "idle", "teaser", "stop", "later", "then", "loading [ Next ] ...\n90 %" }, scene.heard);
         Assert.Equal("Next", Engine.ActiveScene);
         Assert.NotNull(GameObject.Find("NextRoot"));
         Assert.Null(GameObject.Find("Scene"));
@@ -404,7 +409,7 @@ public class DradatoUnityTests
         Assert.Equal(new[] { "Eco 100" }, copy.prices.Keys);
         Assert.Equal(2, prefab.prices.Count);
         SerializableDictionaryBase<string, float> empty = new SerializableDictionaryBase<string, float>();
-        Assert.Empty(empty);
+        foreach (KeyValuePair<string, float> pair in empty) Assert.Fail(pair.Key);
         Assert.Throws<KeyNotFoundException>(() => empty["Eco 50"]);
     }
 }

@@ -28,13 +28,12 @@ namespace DradatoConsole
 
         private IEnumerator applySettings()
         {
-            // A frame first: the queue drops a routine only after its first step.
-            yield return null;
             ApplicationLogger.setCurrentDebugLevel((int)ST4UConfig.Instance.DebugLvl);
             Application.targetFrameRate = ST4UConfig.Instance.getActiveGraphicPreset().MaxFPS;
             ApplicationController.Instance.changeLanguage(ST4UConfig.Instance.DefaultLanguage.LocaleCode);
             UnityLogger.Instance.log(ApplicationLogger.DebugLevel.Info, "Settings read, language " + ApplicationController.Instance.CurrentLanguage);
             startNextQueRoutine();
+            yield break;
         }
     }
 

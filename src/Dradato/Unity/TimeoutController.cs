@@ -88,8 +88,7 @@ namespace Dradato.Unity {
                 if (this.timeOutTeaserThreshold > timeOutTeaser && !isTeaserTriggered) {
                     isTeaserTriggered = true;
                     ApplicationLogger.Instance.log(ApplicationLogger.DebugLevel.Info, "TimeoutController -- Teaser Timeout reached!");
-                    // The teaser timeout calls the same idleTimeoutReached notification as idle.
-                    ApplicationController.Instance.idleTimeoutReached();
+                    ApplicationController.Instance.teaserTimeoutReached();
                 }
             }
 
@@ -106,7 +105,7 @@ namespace Dradato.Unity {
                 triggerTeaserNow = false;
                 isTeaserTriggered = true;
                 ApplicationLogger.Instance.log(ApplicationLogger.DebugLevel.All, "TimeoutController -- Teaser Tiggered");
-                ApplicationController.Instance.idleTimeoutReached();
+                ApplicationController.Instance.teaserTimeoutReached();
             }
         }
 

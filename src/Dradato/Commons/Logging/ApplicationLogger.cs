@@ -11,7 +11,7 @@ namespace Dradato.Commons.Logging
     {
         /// <summary>
         /// A message passes while its level is not above the current one; All always passes.
-        /// Verbose and the editor levels reach neither the console nor the file.
+        /// The editor levels reach neither the console nor the file.
         /// </summary>
         public enum DebugLevel
         {
@@ -78,7 +78,7 @@ namespace Dradato.Commons.Logging
             {
                 return;
             }
-            if (lvl >= DebugLevel.Verbose)
+            if (lvl > DebugLevel.Verbose)
             {
                 return;
             }

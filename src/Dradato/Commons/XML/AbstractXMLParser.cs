@@ -81,7 +81,7 @@ namespace Dradato.Commons.XML
         }
 
         /// <summary>
-        /// Loads the document and sets rootNode to its root element; the reader is left open.
+        /// Loads the document, closes the reader and sets rootNode to its root element.
         /// </summary>
         public bool loadDoc()
         {
@@ -93,6 +93,7 @@ namespace Dradato.Commons.XML
             reader = XmlReader.Create(xmlFilename);
             doc = new XmlDocument();
             doc.Load(reader);
+            reader.Close();
             rootNode = doc.DocumentElement;
             return true;
         }

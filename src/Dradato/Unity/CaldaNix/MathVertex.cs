@@ -49,8 +49,7 @@ namespace Dradato.Unity.CaldaNix
     {
       // The inner edge sits at radius - thickness, e.g. 50 - 2 = 48.
       float tmp_Shift = radius - thickness;
-      // The same segments - 1 step as circle, so the ends meet for a full 360°.
-      float tmp_Step  = degrees / (segments - 1);
+      float tmp_Step  = degrees / segments;
 
       Quaternion tmp_Step_Q  = Quaternion.Euler(0f, 0f, tmp_Step);
 

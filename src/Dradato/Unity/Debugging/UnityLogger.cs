@@ -116,9 +116,7 @@ namespace Dradato.Unity.Debugging
                     return;
                 }
             }
-            // Verbose and higher never reach the in-game console or the file, even when the filter
-            // lets them through.
-            if (lvl >= DebugLevel.Verbose) // exclude editor messages
+            if (lvl > DebugLevel.Verbose) // exclude editor messages
             {
                 return;
             }

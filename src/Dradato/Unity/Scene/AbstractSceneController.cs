@@ -116,10 +116,8 @@ namespace Dradato.Unity.Scene
             {
                 isLoadingAssets = true;
                 currentCoroutine = startupQue[0];
-                StartCoroutine(startupQue[0]);
-                // The item is removed after StartCoroutine, so the list still holds it while the
-                // routine's first step runs.
                 startupQue.Remove(startupQue[0]);
+                StartCoroutine(currentCoroutine);
             }
             else
             {

@@ -147,7 +147,7 @@ namespace Dradato.Unity.Utils {
 
 		public Dictionary<TKey, TValue>.Enumerator GetEnumerator() {
 			if (_dict == null) {
-				return default(Dictionary<TKey, TValue>.Enumerator);
+				return new Dictionary<TKey, TValue>().GetEnumerator();
 			}
 			return _dict.GetEnumerator();
 		}

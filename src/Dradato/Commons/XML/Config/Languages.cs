@@ -149,7 +149,7 @@ namespace Dradato.Commons.XML.Config
 
 		public void saveSnippet(string filepath = null)
 		{
-			// Does nothing unless the snippet was loaded through loadSnippet.
+			// Does nothing unless the snippet has a document.
 			if( docXml == null )
 				return;
 
