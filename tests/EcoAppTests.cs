@@ -76,6 +76,8 @@ public class EcoAppTests
         Assert.Equal("Canvas/Calculator/Sliders/power/Value: 0.55", line(p, "Canvas/Calculator/Sliders/power/Value"));
         p.Run("slide runtime_hours 30");
         Assert.Equal("Canvas/Calculator/Sliders/runtime_hours/Value: 24", line(p, "Canvas/Calculator/Sliders/runtime_hours/Value"));
+        // A malformed command gets the usage line.
+        Assert.Equal(new[] { Player.Usage, Player.Usage, Player.Usage }, new[] { p.Run("slide power"), p.Run("frames x"), p.Run("size 100") });
     }
 
     [Fact]
@@ -142,6 +144,7 @@ public class EcoAppTests
         Assert.Equal(1, alpha(View + "Eco 25/NoOpt"));
         Assert.Equal(0, alpha(View + "Eco 25/Cost/Graphic"));
         Assert.Equal(View + "Eco 25/NoOpt: The Eco 25 is too weak for this system.", line(p, View + "Eco 25/NoOpt"));
+        Assert.Null(line(p, View + "Eco 25/Cost/Graphic/PowerYearEco"));
     }
 
     [Fact]
@@ -153,8 +156,10 @@ public class EcoAppTests
         p.Run("click Canvas/Menu/Mask/Window/Strip/Eco 50");
         Assert.Equal(1, alpha(View + "Eco 50/Info"));
         Assert.Equal(0, alpha(View + "Eco 50/Cost"));
+        Assert.Null(line(p, View + "Eco 50/Cost/Graphic/PowerYearEco"));
         p.Run("click Canvas/ItemViews/Cost");
         Assert.Equal(1, alpha(View + "Eco 50/Cost"));
+        Assert.Null(line(p, View + "Eco 50/Info/Left/Scroll/InfoText"));
     }
 
     [Fact]
@@ -162,6 +167,7 @@ public class EcoAppTests
     {
         Player p = start();
         string info = View + "Eco 100/Info/";
+        p.Run("click Canvas/ItemViews/Info");
         Assert.Equal(info + "Left/Scroll/TechData/Table(Clone)/Keys: Speeds\\nPower input\\n", line(p, info + "Left/Scroll/TechData/Table(Clone)/Keys"));
         Assert.Equal(info + "Left/Scroll/Materials/Table(Clone)/Values: Grey cast iron\\nPPS\\n", line(p, info + "Left/Scroll/Materials/Table(Clone)/Values"));
         Assert.Same(EcoContentXMLParser.Instance.ItemList[0].Img, Player.Find(info + "Right/Image").GetComponent<Image>().sprite);

@@ -15,6 +15,7 @@ namespace EcoPlayer
     public class Player
     {
         public const float FrameTime = 1f / 60f;
+        public const string Usage = "commands: screen, click PATH, slide NAME VALUE, frames N, wait SECONDS, size W H, quit";
 
         /// <summary>
         /// Starts LoadingScene and runs frames until MainScene is up.
@@ -34,9 +35,21 @@ namespace EcoPlayer
         }
 
         /// <summary>
-        /// Answers one command; null for quit.
+        /// Answers one command; null for quit. A malformed one gets the usage line.
         /// </summary>
         public string Run(string line)
+        {
+            try
+            {
+                return Command(line);
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                return Usage;
+            }
+        }
+
+        private string Command(string line)
         {
             string[] words = line.Trim().Split(' ');
             string rest = line.Trim().Substring(words[0].Length).Trim();
@@ -51,10 +64,11 @@ namespace EcoPlayer
                     return "clicked " + rest;
                 case "slide":
                     string name = rest.Substring(0, rest.LastIndexOf(' '));
+                    float value = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
                     EcoSlider s = UnityEngine.Object.FindObjectsOfType<EcoSlider>().FirstOrDefault(x => x.name == name);
                     if (s == null) return "no slider " + name;
                     s.onDragSlider();
-                    s.slider.value = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
+                    s.slider.value = value;
                     Frames(1);
                     s.onReleaseSlider();
                     return name + " = " + s.slider.value.ToString(CultureInfo.InvariantCulture);
@@ -66,24 +80,34 @@ namespace EcoPlayer
                     Frames(1);
                     return "ok";
                 case "quit": return null;
-                default: return "commands: screen, click PATH, slide NAME VALUE, frames N, wait SECONDS, size W H, quit";
+                default: return Usage;
             }
         }
 
         /// <summary>
-        /// Every active text with its path, then every active slider's value.
+        /// Every active text with its path, then every active slider's value, but those that a
+        /// CanvasGroup of alpha 0 hides.
         /// </summary>
         public string Screenshot()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>())
+            foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(x => Seen(x.transform)))
             {
                 string t = g is Text ? ((Text)g).text : g is TextMeshProUGUI ? ((TextMeshProUGUI)g).text : null;
                 if (t != null) sb.AppendLine(PathOf(g.transform) + ": " + t.Replace("\n", "\\n"));
             }
-            foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+            foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>().Where(x => Seen(x.transform)))
                 sb.AppendLine(PathOf(s.transform) + " = " + s.value.ToString("0.###", CultureInfo.InvariantCulture));
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// False where the object's own or an ancestor's CanvasGroup has alpha 0.
+        /// </summary>
+        private static bool Seen(Transform t)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            return (group == null || group.alpha > 0) && (t.parent == null || Seen(t.parent));
         }
 
         public static string PathOf(Transform t)
