@@ -172,7 +172,7 @@ public class DradatoTests
         DradatoConsole.Program.Enter("\\");
         Assert.Contains("Set Max FPS to: 30", DradatoConsole.Program.Enter("fps 30"));
         Assert.Equal(30, Application.targetFrameRate);
-        Assert.Matches("^60 FPS \\(16\\.\\d ms\\)\nRAM Used:", DradatoConsole.Program.Enter("F11"));
+        Assert.Matches("^3\\d FPS \\(3\\d\\.\\d ms\\)\nRAM Used:", DradatoConsole.Program.Enter("F11"));
         Assert.False(Dradato.Unity.Scene.AbstractSceneController.FindObjectsOfType<DradatoConsole.DemoScene>()[0].IsLoadingAssets);
     }
 }
@@ -194,6 +194,8 @@ public class DynamicShapeTests
         Assert.Equal(2, Dradato.Unity.DynamicShapes.VertexMeshPool.find(a).Value.referenceCount);
         UnityEngine.Object.DestroyImmediate(a.gameObject);
         Assert.Equal(1, Dradato.Unity.DynamicShapes.VertexMeshPool.find(b).Value.referenceCount);
+        b.enabled = false;
+        Assert.Null(b.GetComponent<CanvasRenderer>().mesh);
     }
 
     [Fact]

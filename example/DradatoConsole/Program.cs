@@ -90,7 +90,7 @@ namespace DradatoConsole
                 console.inputComponent.text = line;
                 Engine.SendEvent(new UnityEngine.Event { type = EventType.KeyDown, keyCode = KeyCode.Return });
             }
-            for (int frame = 0; frame < 60; frame++) Engine.Frame();
+            for (float second = 0; second < 0.999f; second += Time.deltaTime) Engine.Frame();
             GUI.Labels.Clear();
             Engine.SendEvent(new UnityEngine.Event { type = EventType.Repaint });
             string labels = string.Concat(GUI.Labels.Select(label => label + "\n"));

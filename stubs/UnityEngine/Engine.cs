@@ -34,7 +34,7 @@ namespace UnityEngine
             foreach (Object o in Object.live.ToList()) o.destroyed = true;
             Object.live.Clear(); pendingDestroy.Clear(); coroutines.Clear(); awoken.Clear(); started.Clear();
             scenes.Clear(); resources.Clear(); pendingScene = null; pendingOperation = null; ActiveScene = null;
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
+            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Application.targetFrameRate = -1;
             Input.Reset();
         }
 
@@ -49,8 +49,11 @@ namespace UnityEngine
 
         internal static void QueueScene(string name, AsyncOperation op) { pendingScene = name; pendingOperation = op; }
 
+        /// <summary>Runs one frame of 1 / Application.targetFrameRate seconds where it is set, else of 1/60 s.</summary>
+        public static void Frame() { Frame(Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 60f); }
+
         /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, LateUpdate, then destruction and scene loads.</summary>
-        public static void Frame(float deltaTime = 1f / 60f)
+        public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;

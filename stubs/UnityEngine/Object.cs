@@ -140,7 +140,9 @@ namespace UnityEngine
         {
             foreach (Transform child in transform.children.ToList()) child.gameObject.destroyNow();
             if (activeInHierarchy) foreach (Component c in components.ToList()) Engine.Disable(c);
-            foreach (Component c in components.ToList()) { Engine.Destroyed(c); c.destroyed = true; live.Remove(c); }
+            // Every OnDestroy runs while the other components are still there, as in Unity.
+            foreach (Component c in components.ToList()) Engine.Destroyed(c);
+            foreach (Component c in components.ToList()) { c.destroyed = true; live.Remove(c); }
             transform.SetParent(null);
             base.destroyNow();
         }
@@ -181,8 +183,10 @@ namespace UnityEngine
             set
             {
                 if (enabledFlag == value) return;
+                // OnDisable runs while the flag is still set; OnEnable once it is.
+                if (!value && gameObject.activeInHierarchy) Engine.Disable(this);
                 enabledFlag = value;
-                if (gameObject.activeInHierarchy) { if (value) Engine.Enable(this); else Engine.Disable(this); }
+                if (value && gameObject.activeInHierarchy) Engine.Enable(this);
             }
         }
         public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
