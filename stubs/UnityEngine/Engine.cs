@@ -34,7 +34,7 @@ namespace UnityEngine
             foreach (Object o in Object.live.ToList()) o.destroyed = true;
             Object.live.Clear(); pendingDestroy.Clear(); coroutines.Clear(); awoken.Clear(); started.Clear();
             scenes.Clear(); resources.Clear(); pendingScene = null; pendingOperation = null; ActiveScene = null;
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Application.targetFrameRate = -1;
+            Time.time = 0; Time.deltaTime = 0; Application.targetFrameRate = -1;
             Input.Reset();
         }
 
@@ -57,7 +57,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.frameCount++;
             startPending();
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled) Invoke(b, "FixedUpdate");
             foreach (Behaviour b in behaviours()) if (b.isActiveAndEnabled && started.Contains(b)) Invoke(b, "Update");
@@ -146,11 +145,6 @@ namespace UnityEngine
             coroutines.Add(c);
             c.step();
             return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines) if (c.owner == owner && (routine == null || c.root == routine)) c.stopped = true;
         }
 
         /// <summary>Instantiate: a deep copy of the tree, each field that points into the original pointing into the copy.</summary>
@@ -256,18 +250,17 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waitingOn;
         private float waitUntil;
-        internal bool stopped, done;
+        internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         internal void step()
         {
             if (done) return;
-            if (stopped || owner == null || !owner.gameObject.activeInHierarchy) { done = true; return; }
+            if (owner == null || !owner.gameObject.activeInHierarchy) { done = true; return; }
             if (!ready()) return;
             waitingOn = null;
             while (stack.Count > 0)
@@ -304,8 +297,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

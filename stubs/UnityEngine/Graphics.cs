@@ -12,7 +12,6 @@ namespace UnityEngine
         private int[] triangleIndices = new int[0];
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
         public int[] triangles
         {
             get { return triangleIndices; }
@@ -22,7 +21,7 @@ namespace UnityEngine
                 triangleIndices = value;
             }
         }
-        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors32 = new Color32[0]; triangleIndices = new int[0]; }
+        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangleIndices = new int[0]; }
         public void MarkDynamic() { }
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
@@ -37,12 +36,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; foreach (var f in source.floats) floats[f.Key] = f.Value; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public bool HasProperty(string name) { return floats.ContainsKey(name); }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
@@ -66,7 +62,6 @@ namespace UnityEngine
         }
         public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height"); Array.Copy(colors, pixels, colors.Length); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -101,8 +96,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
 
     public class Font : Object { }
@@ -110,20 +104,17 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material material { get; set; }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get; set; } = new Material[0];
-        public bool enabled { get; set; } = true;
     }
     public class MeshRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
+    public class MeshFilter : Component { public Mesh mesh { get; set; } }
 
     public class CanvasRenderer : Component
     {
         public Mesh mesh { get; private set; }
-        public Material material { get; private set; }
         public void SetMesh(Mesh mesh) { this.mesh = mesh; }
-        public void SetMaterial(Material material, Texture texture) { this.material = material; }
-        public void Clear() { mesh = null; material = null; }
+        public void SetMaterial(Material material, Texture texture) { }
+        public void Clear() { mesh = null; }
     }
 
     public class Camera : Behaviour

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public struct Resolution { public int width; public int height; }
@@ -24,9 +23,8 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Backslash = 92, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, F11 = 292 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch { public Vector2 position; public Vector2 deltaPosition; public TouchPhase phase; }
+    public enum KeyCode { Tab = 9, Return = 13, Backslash = 92, UpArrow = 273, DownArrow = 274, F11 = 292 }
+    public struct Touch { public Vector2 deltaPosition; }
 
     /// <summary>Keys, mouse, axes and touches, set by the host for the next frame.</summary>
     public static class Input
@@ -34,8 +32,8 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         private static readonly bool[] mouseButtons = new bool[3];
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static List<Touch> Touches { get; } = new List<Touch>();
-        public static Vector3 mousePosition { get; set; }
+        private static readonly List<Touch> touches = new List<Touch>();
+        public static Vector3 mousePosition { get; private set; }
 
         public static void ReleaseKey(KeyCode key) { keysUp.Add(key); }
         public static void SetMouseButton(int button, bool down) { mouseButtons[button] = down; }
@@ -44,14 +42,14 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseButtons[button]; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static int touchCount { get { return Touches.Count; } }
-        public static Touch GetTouch(int index) { return Touches[index]; }
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
 
         internal static void EndFrame() { keysUp.Clear(); axes.Clear(); }
-        internal static void Reset() { EndFrame(); Touches.Clear(); Array.Clear(mouseButtons, 0, 3); mousePosition = Vector3.zero; }
+        internal static void Reset() { EndFrame(); touches.Clear(); Array.Clear(mouseButtons, 0, 3); mousePosition = Vector3.zero; }
     }
 
-    public enum SystemLanguage { Afrikaans = 0, English = 10, French = 14, German = 15, Unknown = 42 }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Unknown = 42 }
 
     public static class Application
     {
@@ -79,8 +77,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("OpenURL: " + url); }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine("[Log] " + message); }
@@ -104,19 +100,18 @@ namespace UnityEngine
         public static DeviceType deviceType { get { return DeviceType.Desktop; } }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, [Obsolete] keyDown = 4 }
+    public enum EventType { MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, [Obsolete] keyDown = 4 }
 
     public class Event
     {
         public static Event current { get; set; }
         public EventType type { get; set; }
         public KeyCode keyCode { get; set; }
-        public char character { get; set; }
         public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { UpperLeft }
+    public enum FontStyle { Normal }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     public class GUIStyleState { public Color textColor; }
@@ -163,7 +158,7 @@ namespace UnityEngine
     public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
     public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines, int maxLines) { } }
 
     public interface ISerializationCallbackReceiver
     {

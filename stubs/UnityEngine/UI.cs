@@ -27,7 +27,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         /// <summary>What a scene's event entry does: the call goes to target, or to its copy in an instantiated prefab.</summary>
         public void AddPersistentListener<T>(T target, Action<T> call) where T : Object { persistent.Add(new KeyValuePair<Object, Action<Object>>(target, o => call((T)o))); }
         public void Invoke()
@@ -51,10 +50,7 @@ namespace UnityEngine.EventSystems
         protected virtual void OnCanvasGroupChanged() { }
     }
 
-    public class PointerEventData
-    {
-        public Vector2 position { get; set; }
-    }
+    public class PointerEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
@@ -69,8 +65,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -121,9 +115,8 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text { get; set; } = "";
-        public bool isFocused { get; private set; }
         public void Select() { }
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 
     public class Outline : UIBehaviour
@@ -136,18 +129,15 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         private readonly List<Vector3> positions = new List<Vector3>();
-        private readonly List<Color32> colors = new List<Color32>();
         private readonly List<Vector2> uvs = new List<Vector2>();
         private readonly List<int> indices = new List<int>();
         public int currentVertCount { get { return positions.Count; } }
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { positions.Add(position); colors.Add(color); uvs.Add(uv0); }
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) { positions.Add(position); uvs.Add(uv0); }
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
-        public void Clear() { positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear(); }
         public void FillMesh(Mesh mesh)
         {
             mesh.Clear();
             mesh.vertices = positions.ToArray();
-            mesh.colors32 = colors.ToArray();
             mesh.uv = uvs.ToArray();
             mesh.triangles = indices.ToArray();
         }
