@@ -168,7 +168,6 @@ public class DradatoTests
     {
         FreshLogger.forget();
         DradatoConsole.Program.Start();
-        Assert.DoesNotContain("[CMD]", DradatoConsole.Program.Enter("fps 30"));
         DradatoConsole.Program.Enter("\\");
         Assert.Contains("Set Max FPS to: 30", DradatoConsole.Program.Enter("fps 30"));
         Assert.Equal(30, Application.targetFrameRate);

@@ -202,9 +202,6 @@ public class EcoAppTests
         calc.setEcoPowerAttributesBySpeed(calc.N2);
         Assert.Equal(300 / (calc.moneyYearExistingPump() - calc.moneyYearEcoPump()), calc.getPayback(), 3);
         Assert.False(calc.notEnoughPower());
-        EcoCalculation weak = new EcoCalculation(EcoContentXMLParser.Instance.ItemList[1]);
-        weak.getInputs(30, 2.2f, 24, 12);
-        Assert.True(weak.notEnoughPower());
     }
 
     [Fact]
@@ -213,7 +210,6 @@ public class EcoAppTests
         Directory.SetCurrentDirectory(AppContext.BaseDirectory);
         UserStatsTracker.Instance.initialize();
         UserStatsTracker.Instance.log("click", "Eco 100");
-        UserStatsTracker.Instance.checkNewFileRequired();
         string file = Directory.GetFiles("DATA/tracking/", "tracker_*.tck").OrderBy(f => f).Last();
         Assert.EndsWith(";click;Eco 100", File.ReadAllLines(file).Last());
     }

@@ -26,11 +26,16 @@ namespace Eco.XML
         private EcoContentXMLParser() : base(Application.streamingAssetsPath + "/content.xml")
         {
             // The language follows the system's, as the sliders' decimal comma does.
-            if (Application.systemLanguage == SystemLanguage.German) {
+            if (Application.systemLanguage == SystemLanguage.German)
+            {
                 currentLanguage = "de_DE";
-            } else if (Application.systemLanguage == SystemLanguage.French) {
+            }
+            else if (Application.systemLanguage == SystemLanguage.French)
+            {
                 currentLanguage = "fr_FR";
-            } else {
+            }
+            else
+            {
                 currentLanguage = "en_GB";
             }
         }
@@ -79,18 +84,22 @@ namespace Eco.XML
             itemList = new List<EcoItemElement>();
             calcBaseContent = new Dictionary<string, EcoLabel>();
 
-            foreach (XmlNode info in content.SelectNodes("calcBase/info")) {
+            foreach (XmlNode info in content.SelectNodes("calcBase/info"))
+            {
                 calcBaseContent[info.Attributes["id"].Value] = new EcoLabel(info);
             }
 
             Dictionary<string, EcoLabel> infos = new Dictionary<string, EcoLabel>();
-            foreach (XmlNode info in content.SelectNodes("calcView/info")) {
+            foreach (XmlNode info in content.SelectNodes("calcView/info"))
+            {
                 infos[info.Attributes["id"].Value] = new EcoLabel(info);
             }
             List<EcoSliderValues> sliders = new List<EcoSliderValues>();
-            foreach (XmlNode s in content.SelectNodes("calcView/slider")) {
+            foreach (XmlNode s in content.SelectNodes("calcView/slider"))
+            {
                 float[] steps = null;
-                if (s.Attributes["steps"] != null) {
+                if (s.Attributes["steps"] != null)
+                {
                     steps = Array.ConvertAll(s.Attributes["steps"].Value.Split(' '), parseFloat);
                 }
                 sliders.Add(new EcoSliderValues(s.Attributes["id"].Value, parseFloat(s.Attributes["min"].Value), parseFloat(s.Attributes["max"].Value),
@@ -98,7 +107,8 @@ namespace Eco.XML
             }
             calcView = new CalcViewContent(infos, sliders);
 
-            foreach (XmlNode item in content.SelectNodes("items/item")) {
+            foreach (XmlNode item in content.SelectNodes("items/item"))
+            {
                 itemList.Add(new EcoItemElement(item.Attributes["id"].Value, int.Parse(item.Attributes["display"].Value),
                     new EcoLabel(item.SelectSingleNode("link")), new EcoLabel(item.SelectSingleNode("subtitle")),
                     new EcoLabel(item.SelectSingleNode("info")), new EcoLabel(item.SelectSingleNode("emailInfo")),
@@ -109,7 +119,8 @@ namespace Eco.XML
         private static Dictionary<string, EcoLabel> parseEntries(XmlNode node)
         {
             Dictionary<string, EcoLabel> entries = new Dictionary<string, EcoLabel>();
-            foreach (XmlNode entry in node.SelectNodes("entry")) {
+            foreach (XmlNode entry in node.SelectNodes("entry"))
+            {
                 entries[entry.Attributes["id"].Value] = new EcoLabel(entry);
             }
             return entries;

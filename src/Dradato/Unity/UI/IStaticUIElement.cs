@@ -1,13 +1,11 @@
 using System;
 
-namespace Dradato.Unity.UI
-{
+namespace Dradato.Unity.UI {
     /// <summary>
     /// The states a UI group can be in, combined as flags.
     /// </summary>
     [Flags]
-    public enum UIState
-    {
+    public enum UIState {
         None = 0,
         Visible = 1,
         Hidden = 2,
@@ -18,18 +16,9 @@ namespace Dradato.Unity.UI
     /// <summary>
     /// A UI element that stays in the scene and is shown or hidden.
     /// </summary>
-    public interface IStaticUIElement
-    {
+    public interface IStaticUIElement {
         UIState UIState { get; }
         void show();
         void hide();
-    }
-
-    /// <summary>
-    /// Reacts to a button's interaction.
-    /// </summary>
-    public interface IInteractionHandler
-    {
-        void triggerInteraction();
     }
 }

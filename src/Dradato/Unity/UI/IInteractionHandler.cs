@@ -1,0 +1,8 @@
+namespace Dradato.Unity.UI {
+    /// <summary>
+    /// Reacts to a button's interaction.
+    /// </summary>
+    public interface IInteractionHandler {
+        void triggerInteraction();
+    }
+}
