@@ -39,18 +39,6 @@ namespace EcoPlayer
         /// </summary>
         public string Run(string line)
         {
-            try
-            {
-                return Command(line);
-            }
-            catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException)
-            {
-                return Usage;
-            }
-        }
-
-        private string Command(string line)
-        {
             string[] words = line.Trim().Split(' ');
             string rest = line.Trim().Substring(words[0].Length).Trim();
             switch (words[0])
@@ -63,8 +51,9 @@ namespace EcoPlayer
                     Frames(1);
                     return "clicked " + rest;
                 case "slide":
+                    float value;
+                    if (rest.LastIndexOf(' ') < 0 || !TryParse(words[words.Length - 1], out value)) return Usage;
                     string name = rest.Substring(0, rest.LastIndexOf(' '));
-                    float value = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
                     EcoSlider s = UnityEngine.Object.FindObjectsOfType<EcoSlider>().FirstOrDefault(x => x.name == name);
                     if (s == null) return "no slider " + name;
                     s.onDragSlider();
@@ -72,16 +61,31 @@ namespace EcoPlayer
                     Frames(1);
                     s.onReleaseSlider();
                     return name + " = " + s.slider.value.ToString(CultureInfo.InvariantCulture);
-                case "frames": Frames(int.Parse(rest)); return "ok";
-                case "wait": Frames((int)Math.Ceiling(float.Parse(rest, CultureInfo.InvariantCulture) / FrameTime)); return "ok";
+                case "frames":
+                    int count;
+                    if (!int.TryParse(rest, out count)) return Usage;
+                    Frames(count);
+                    return "ok";
+                case "wait":
+                    float seconds;
+                    if (!TryParse(rest, out seconds)) return Usage;
+                    Frames((int)Math.Ceiling(seconds / FrameTime));
+                    return "ok";
                 case "size":
-                    UnityEngine.Screen.width = int.Parse(words[1]);
-                    UnityEngine.Screen.height = int.Parse(words[2]);
+                    int width, height;
+                    if (words.Length < 3 || !int.TryParse(words[1], out width) || !int.TryParse(words[2], out height)) return Usage;
+                    UnityEngine.Screen.width = width;
+                    UnityEngine.Screen.height = height;
                     Frames(1);
                     return "ok";
                 case "quit": return null;
                 default: return Usage;
             }
+        }
+
+        private static bool TryParse(string text, out float value)
+        {
+            return float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         }
 
         /// <summary>
