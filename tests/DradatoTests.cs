@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dradato.Commons.Logging;
@@ -103,6 +104,7 @@ public class DradatoTests
     {
         FreshLogger.forget();
         UnityLogger logger = UnityLogger.Instance;
+        Dictionary<string, long> before = Directory.GetFiles("DATA/logs/").ToDictionary(f => f, f => new FileInfo(f).Length);
         ApplicationLogger.setCurrentDebugLevel("warning");
         logger.log(ApplicationLogger.DebugLevel.Info, "hidden info");
         logger.error("shown error");
@@ -112,7 +114,7 @@ public class DradatoTests
         logger.log(ApplicationLogger.DebugLevel.EditorLog, "never editor");
         Assert.Throws<ArgumentException>(() => ApplicationLogger.setCurrentDebugLevel("loud"));
         ApplicationLogger.setCurrentDebugLevel("info");
-        string log = string.Join("\n", Directory.GetFiles("DATA/logs/").Select(File.ReadAllText));
+        string log = string.Join("\n", Directory.GetFiles("DATA/logs/").Select(f => File.ReadAllText(f).Substring((int)before.GetValueOrDefault(f))));
         Assert.Contains("[ERROR] shown error", log);
         Assert.Contains("[ALL] always", log);
         Assert.DoesNotContain("hidden info", log);

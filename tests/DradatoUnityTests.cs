@@ -237,6 +237,13 @@ public class DradatoUnityTests
         Assert.True(camera.transform.position.x > 1.5f);
         Assert.Equal(5, Vector3.Distance(camera.transform.position, target), 3);
         Assert.Equal(30, orbit.pitchAngle);
+
+        Input.AddTouch(new Touch { deltaPosition = new Vector2(-80, 200) });
+        pointerEvent(EventType.MouseDrag);
+        Engine.Frame(0.5f);
+        Engine.Frame(0.5f);
+        Assert.True(camera.transform.position.x < 0.5f);
+        Assert.Equal(-20, orbit.pitchAngle);
     }
 
     [Fact]
@@ -382,8 +389,10 @@ public class DradatoUnityTests
         Engine.Frame();
         Assert.Same(textures["hand-closed"], UnityEngine.Cursor.texture);
 
+        Input.SetMousePosition(new Vector3(120, 80, 0));
         cursor.loadingCanvas.SetActive(true);
         Engine.Frame();
+        Assert.Equal(new Vector3(120, 80, 0), cursor.cursorImage.transform.position);
         Assert.False(UnityEngine.Cursor.visible);
         Assert.True(cursor.cursorImage.activeSelf);
         cursor.loadingCanvas.SetActive(false);

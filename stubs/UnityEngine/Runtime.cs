@@ -38,6 +38,8 @@ namespace UnityEngine
         public static void ReleaseKey(KeyCode key) { keysUp.Add(key); }
         public static void SetMouseButton(int button, bool down) { mouseButtons[button] = down; }
         public static void SetAxis(string name, float value) { axes[name] = value; }
+        public static void SetMousePosition(Vector3 position) { mousePosition = position; }
+        public static void AddTouch(Touch touch) { touches.Add(touch); }
 
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseButtons[button]; }
