@@ -207,6 +207,9 @@ public class EcoCalculation
 		}
 
 		rotationSpeed = n2;
+		// Selects the row of the new speed, so every figure reads it right after getInputs.
+		ecoPowerAttributes = null;
+		setEcoPowerAttributesBySpeed (rotationSpeed);
 	}
 
 	//Eco Pumpe
@@ -353,7 +356,7 @@ public class EcoCalculation
 			Debug.LogError ("inputPower not set!");
 		}
 
-		if (inputPower == 0 || ecoPump == null) {
+		if (ecoPump == null) {
 			return;
 		}
 

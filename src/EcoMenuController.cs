@@ -48,6 +48,8 @@ public class EcoMenuController : MonoBehaviour {
         // once.
         calcScrollStep();
 		setSnapPositions();
+		// A wider screen may have left fewer snap positions than the index counted on.
+		this.currentPosIndex = Mathf.Clamp(this.currentPosIndex, 0, System.Math.Max(this.snapPositions.Count - 1, 0));
 
 		// Arrows hide at either end so clickMore cannot move the index outside snapPositions.
 		if (this.currentPosIndex <= 0) {

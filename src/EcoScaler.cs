@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Scales font, size or scale against the values captured in Awake, so those must be the 1080 px
-/// layout values.
+/// Scales font, size or scale against the values captured in Awake, so those must be the layout
+/// values of a 769 px tall screen: 544 px between header and footer, as EcoItemView scales.
 /// </summary>
 public class EcoScaler : MonoBehaviour {
 	

@@ -190,7 +190,7 @@ public class EcoAppTests
     }
 
     [Fact]
-    public void CalculationMatchesNearestPumpPicksSpeedsAndRejectsZeroPrice()
+    public void CalculationMatchesNearestPumpPicksSpeedsAndRejectsOnlyZeroPrice()
     {
         start();
         EcoCalculation calc = new EcoCalculation(EcoContentXMLParser.Instance.ItemList[0]);
@@ -199,9 +199,19 @@ public class EcoAppTests
         // 0.5 kW is nearest the 0.55 kW pump: 0.65 kW for 10 h a day.
         Assert.Equal(0.65f * 10 * 12 * 30.5f, calc.powerYearExistingPump(), 1);
         Assert.Equal(new[] { 1500f, 2500f, 3500f }, new[] { calc.N1, calc.N2, calc.N3 });
-        calc.setEcoPowerAttributesBySpeed(calc.N2);
+        // The figures read N2's row at once: 37 dB(A), 0.25 kW for 10 h a day.
+        Assert.Equal(37, calc.getNoise());
+        Assert.Equal(0.25f * 10 * 12 * 30.5f, calc.powerYearEcoPump(), 1);
         Assert.Equal(300 / (calc.moneyYearExistingPump() - calc.moneyYearEcoPump()), calc.getPayback(), 3);
         Assert.False(calc.notEnoughPower());
+
+        // New inputs move to the new N2: 3000 at 2.2 kW, 0.4 kW for 20 h a day.
+        Assert.True(calc.getInputs(30, 2.2f, 10, 12));
+        Assert.Equal(3000, calc.RotationSpeed);
+        Assert.Equal(0.4f * 20 * 12 * 30.5f, calc.powerYearEcoPump(), 1);
+        // A zero power is accepted: the smallest existing pump, 0.3 kW.
+        Assert.True(calc.getInputs(30, 0, 10, 12));
+        Assert.Equal(0.3f * 10 * 12 * 30.5f, calc.powerYearExistingPump(), 1);
     }
 
     [Fact]
