@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Xml;
 using Dradato.Commons.Logging;
 using Dradato.Commons.XML;
 using Dradato.Commons.XML.Config;
@@ -78,14 +80,23 @@ public class DradatoTests
     public void XmlDocumentsKeepHeaderAndChangeLog()
     {
         Directory.CreateDirectory("DATA/work");
-        File.WriteAllText("DATA/work/header.xml", "<docHeader version=\"1.0.0\" application=\"Eco\"><name>Header</name><changelog /></docHeader>");
+        // A declared snippet with no change log yet: the first entry adds it, a second call gives it its author.
+        File.WriteAllText("DATA/work/header.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><docHeader version=\"1.0.0\" application=\"Eco\"><name>Header</name></docHeader>");
         XMLSnippetFactory factory = new XMLSnippetFactory("DATA/work/");
         DocHeader header = factory.loadSnippet<DocHeader>("header.xml");
+        header.setLogEntry("1.1.0", null, "more", "2026-12-14");
         header.setLogEntry("1.1.0", "me", "more", "2026-12-14");
         factory.saveSnippet();
         DocHeader again = factory.loadSnippet<DocHeader>("header.xml");
         Assert.Equal("me", again.getLogEntry("1.1.0").Author);
         Assert.Equal("Eco", again.AppName);
+        XmlDocument commented = new XmlDocument();
+        commented.LoadXml("<docHeader version=\"1.0.0\" application=\"Eco\"><name>N</name><changelog><!-- first --><change version=\"1.0.0\" /></changelog></docHeader>");
+        Assert.Single(new DocHeader(commented.DocumentElement).LogEntries);
+
+        File.WriteAllText("DATA/work/languages.xml", "<?xml version=\"1.0\"?><languages defaultLanguage=\"de_DE\"><language code=\"de_DE\" isActive=\"true\">Deutsch</language></languages>");
+        Assert.Equal("de_DE", factory.loadSnippet<Languages>("languages.xml").DefaultLanguage.LocaleCode);
+        Assert.Equal("allemand", Language.getLanguageNameIn(new CultureInfo("de-DE"), "fr_FR"));
 
         File.WriteAllText("DATA/work/index.xml", "<index><version>2.0</version><appid>eco</appid></index>");
         DownloadIndexXMLParser index = new DownloadIndexXMLParser("DATA/work/index.xml");

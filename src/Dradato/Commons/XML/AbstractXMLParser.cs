@@ -92,8 +92,14 @@ namespace Dradato.Commons.XML
             }
             reader = XmlReader.Create(xmlFilename);
             doc = new XmlDocument();
-            doc.Load(reader);
-            reader.Close();
+            try
+            {
+                doc.Load(reader);
+            }
+            finally
+            {
+                reader.Close();
+            }
             rootNode = doc.DocumentElement;
             return true;
         }

@@ -119,6 +119,7 @@ namespace Dradato.Commons.XML
             for (int i = 0; i < node.ChildNodes.Count; i++)
             {
                 XmlNode childNode = node.ChildNodes[i];
+                if (childNode.NodeType != XmlNodeType.Element) continue;
                 DocHeaderChangeLogEntry entry = new DocHeaderChangeLogEntry(childNode);
                 logEntries.Add(entry);
             }
@@ -171,9 +172,8 @@ namespace Dradato.Commons.XML
         {
             docXml= new XmlDocument();
             docXml.Load(filename);
-            // FirstChild is taken as the header element. An XML declaration or comment before the
-            // root would be parsed instead and fail.
-            xmlNode = docXml.FirstChild;
+            // The root element is the header; an XML declaration or comment before it is passed over.
+            xmlNode = docXml.DocumentElement;
             parseNodes();
         }
 
@@ -207,9 +207,10 @@ namespace Dradato.Commons.XML
             }
             else
             {
-                // Uses an absolute XPath, so the snippet root must be docHeader with a changelog
-                // child.
-                DocHeaderChangeLogEntry changeLogEntry = new DocHeaderChangeLogEntry(docXml, xmlNode.SelectSingleNode("/docHeader/changelog"), version, author, description, date);
+                // Uses an absolute XPath, so the snippet root must be docHeader; a missing changelog
+                // child is added.
+                XmlNode changelog = xmlNode.SelectSingleNode("/docHeader/changelog") ?? xmlNode.AppendChild(docXml.CreateElement("changelog"));
+                DocHeaderChangeLogEntry changeLogEntry = new DocHeaderChangeLogEntry(docXml, changelog, version, author, description, date);
                 logEntries.Add(changeLogEntry);
             }
         }

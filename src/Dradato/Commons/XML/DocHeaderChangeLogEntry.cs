@@ -71,9 +71,8 @@ namespace Dradato.Commons.XML
             set
             {
                 author = value;
-                // Throws if the element was created without an author attribute. DateString avoids
-                // this by calling SetAttribute.
-                xmlNode.Attributes["author"].Value = value;
+                // SetAttribute adds the attribute where the element was created without one.
+                ((XmlElement)xmlNode).SetAttribute("author", value);
             }
         }
 

@@ -55,7 +55,7 @@ namespace Dradato.Commons.XML.Config
 		/// </summary>
 		protected ConfigModel(XmlNode node) : base(null)
 		{
-			this.doc = new XmlDocument();
+			this.doc = node.OwnerDocument;
 			this.rootNode = node; // root node is non-standard in this case, it can also be a docConfig node!
 		}
 		#endregion
@@ -291,7 +291,7 @@ namespace Dradato.Commons.XML.Config
 		/// </summary>
 		public ST4UGraphics getActiveGraphicPreset()
 		{
-			foreach( ST4UGraphics gfx in graphics )
+			foreach( ST4UGraphics gfx in Graphics )
 			{
 				if( gfx.IsActive )
 					return gfx;
@@ -306,7 +306,7 @@ namespace Dradato.Commons.XML.Config
 		/// </summary>
 		public void setActiveGraphicPreset(string name)
 		{
-			foreach( ST4UGraphics gfx in graphics )
+			foreach( ST4UGraphics gfx in Graphics )
 			{
 				if( gfx.Preset.Equals(name) )
 				{

@@ -157,15 +157,15 @@ namespace Dradato.Commons.XML.Config
         
         public static string getLanguageNameIn( CultureInfo ci, string localecode )
         {
-			// The thread culture is switched only for reading DisplayName and is restored before
-			// returning.
-			CultureInfo ciOld = Thread.CurrentThread.CurrentCulture;
+			// The thread's UI culture, which DisplayName follows, is switched only for reading it and
+			// is restored before returning.
+			CultureInfo ciOld = Thread.CurrentThread.CurrentUICulture;
 			CultureInfo ciCurrent = new CultureInfo( localecode.Replace("_","-") );
 
 			if( ciCurrent == null )
 				return "undefined";
 
-	        Thread.CurrentThread.CurrentCulture = ciCurrent;
+	        Thread.CurrentThread.CurrentUICulture = ciCurrent;
 	        
 	        string strLang = string.Empty;
 	        
@@ -178,7 +178,7 @@ namespace Dradato.Commons.XML.Config
 				strLang = ci.Parent.DisplayName;
 			}
 	        
-	        Thread.CurrentThread.CurrentCulture = ciOld;
+	        Thread.CurrentThread.CurrentUICulture = ciOld;
 		        
 	        return strLang;
         }

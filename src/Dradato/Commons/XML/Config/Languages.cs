@@ -141,9 +141,8 @@ namespace Dradato.Commons.XML.Config
 			docXml.XmlResolver = null;
 			docXml.Load(filepath);
 
-			// The file must start with the <languages> element itself, because FirstChild is taken
-			// as-is.
-			xmlNode = docXml.FirstChild;
+			// The root element is the <languages> element; an XML declaration before it is passed over.
+			xmlNode = docXml.DocumentElement;
 			parseNodes();
 		}
 

@@ -115,10 +115,13 @@ namespace Dradato.Commons.XML.Label
 			} else {
 				this.reader = XmlReader.Create(this.xmlFilename);
 				this.doc = new XmlDocument();
-				this.doc.Load(this.reader);
+				try {
+					this.doc.Load(this.reader);
+				} finally {
+					this.reader.Close();
+				}
 				// 2. Set node to root node of document
 				this.rootNode = this.doc.DocumentElement.SelectSingleNode("/" + ROOT_NODE);
-				this.reader.Close();
 			}
 			return true;
 		}
