@@ -191,6 +191,13 @@ public class DradatoTests
 
 public class DynamicShapeTests
 {
+    private class CircleHandles : Dradato.Unity.DynamicShapes.Animation.AbstractVertextAnimInterface
+    {
+        public CircleHandles() { requiredGeometry = Dradato.Unity.DynamicShapes.VertexMeshGeometry.Flat; requiredShape = Dradato.Unity.DynamicShapes.VertexMeshShape.Circle; }
+        public override void updateFromMesh() { }
+        protected override void updateFromMe() { }
+    }
+
     [Fact]
     public void StaticShapesShareOnePooledMeshUntilTheLastIsDestroyed()
     {
@@ -221,6 +228,19 @@ public class DynamicShapeTests
             Engine.Frame();
             Assert.True(mesh.generatedMesh.triangles.Length > 0 && mesh.generatedMesh.triangles.Length % 3 == 0, shape.Name);
         }
+        // A destroyed shape takes its default material along and leaves an assigned one.
+        foreach (Type shape in new[] { typeof(Dradato.Unity.DynamicShapes.Primitives.Flat.CircleShape), typeof(Dradato.Unity.DynamicShapes.Primitives.UI.CircleShapeUI) })
+        {
+            Material assigned = new Material(Shader.Find("Standard"));
+            GameObject owner = new GameObject("Default", shape), borrower = new GameObject("Assigned");
+            borrower.SetActive(false);
+            ((Dradato.Unity.DynamicShapes.AbstractVertexMesh)borrower.AddComponent(shape)).material = assigned;
+            borrower.SetActive(true);
+            Material generated = ((Dradato.Unity.DynamicShapes.AbstractVertexMesh)owner.GetComponent(shape)).material;
+            UnityEngine.Object.DestroyImmediate(owner);
+            UnityEngine.Object.DestroyImmediate(borrower);
+            Assert.True(generated == null && assigned != null, shape.Name);
+        }
         // A half outline of 12 segments ends at 180°, as the filled circle does.
         Assert.Equal(-50, Dradato.Unity.CaldaNix.MathVertex.circleOutline(50, 12, 180, 2)[12 * 6 - 1].y, 3);
 
@@ -230,6 +250,9 @@ public class DynamicShapeTests
         rectangle.updateBehaviour = Dradato.Unity.DynamicShapes.UpdateBehaviour.Vertices;
         rectangle.vertices = new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 10, 0), new Vector3(0, 10, 0) };
         Dradato.Unity.DynamicShapes.Animation.RectangleAnimInterface handles = go.AddComponent<Dradato.Unity.DynamicShapes.Animation.RectangleAnimInterface>();
+        // Another animation type's requirements leave the rectangle's own.
+        GameObject circle = new GameObject("Circle", typeof(Dradato.Unity.DynamicShapes.Primitives.Flat.CircleShape));
+        Assert.True(circle.AddComponent<CircleHandles>().GeometryFits);
         go.SetActive(true);
         Engine.Frame();
         Assert.Equal(new Vector3(10, 10, 0), handles.upperRight);

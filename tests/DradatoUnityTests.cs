@@ -259,6 +259,18 @@ public class DradatoUnityTests
         Assert.Equal(new Vector3(1, 2, 3), pump.transform.position);
         Assert.Equal(90, pump.transform.rotation.eulerAngles.y, 3);
         Assert.Null(new TransformDefinition(xml("<transform><position x=\"1\" y=\"2\" z=\"3\" /><scale x=\"1\" /></transform>")).Scale);
+        // Dot decimals read the same where the culture writes a comma.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            CameraDefinition camera = new CameraDefinition(xml("<camera type=\"orbit\" distance=\"2.5\"><transform><position x=\"0.5\" y=\"0\" z=\"0\" /></transform></camera>"));
+            Assert.Equal(new[] { 2.5f, 0.5f }, new[] { camera.Distance, camera.Transform.Position.x });
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
 
         Font arial = new Font();
         Engine.RegisterResource("Fonts/Arial", () => arial);

@@ -62,8 +62,12 @@ public abstract class AbstractFlatShape : AbstractVertexMesh
   {
     base.OnDestroy();
 
-    // DestroyImmediate also runs in edit mode, where deferred Destroy is not allowed.
-    DestroyImmediate(material);
+    // DestroyImmediate also runs in edit mode, where deferred Destroy is not allowed. Only the
+    // generated default, marked HideAndDontSave in Awake, goes; an assigned material is kept.
+    if (material != null && material.hideFlags == HideFlags.HideAndDontSave)
+    {
+      DestroyImmediate(material);
+    }
   }
 
   // * * * * * * * * * * * * * * * * * * * * *

@@ -145,7 +145,11 @@ public abstract class AbstractUIShape : AbstractVertexMesh
   {
     base.OnDestroy();
 
-    DestroyImmediate(material);
+    // Only the default made by createMaterial, marked DontSave, goes; an assigned material is kept.
+    if (material != null && material.hideFlags == HideFlags.DontSave)
+    {
+      DestroyImmediate(material);
+    }
   }
 
   // * * * * * * * * * * * * * * * * * * * * *

@@ -46,11 +46,10 @@ public abstract class AbstractVertextAnimInterface : MonoBehaviour
   protected AbstractVertexMesh vertexMesh = null;
 
   /// <summary>
-  /// Static fields are shared by every subclass, so each subclass's static constructor overwrites
-  /// the same pair of values; the last one run wins for all animation types.
+  /// Each subclass's constructor sets its own requirements.
   /// </summary>
-  protected static VertexMeshGeometry requiredGeometry;
-  protected static VertexMeshShape requiredShape;
+  protected VertexMeshGeometry requiredGeometry;
+  protected VertexMeshShape requiredShape;
 
   /// <summary>
   /// Starts true and only Awake can clear it; Start, OnEnable, OnValidate and Update all skip work
@@ -142,7 +141,8 @@ public abstract class AbstractVertextAnimInterface : MonoBehaviour
   {
     // Only meshes in Vertices update mode accept handle edits; other modes leave the mesh
     // untouched.
-    if (vertexMesh.updateBehaviour == UpdateBehaviour.Vertices && geometryFits)
+    // The editor may validate before Awake has found the mesh.
+    if (vertexMesh != null && vertexMesh.updateBehaviour == UpdateBehaviour.Vertices && geometryFits)
     {
       updateFromMe();
     }

@@ -47,15 +47,10 @@ public class RectangleAnimInterface : AbstractVertextAnimInterface
   // * * * * * * * * * * * * * * * * * * * * *
 
   // Defines the requiredGeometry / requiredShape for this animation
-  static RectangleAnimInterface()
-  {
-    // Runs once per type and writes the base class statics, which every animation subclass shares.
-    requiredGeometry = VertexMeshGeometry.Flat | VertexMeshGeometry.UI;
-    requiredShape    = VertexMeshShape.Rectangle;
-  }
-
   public RectangleAnimInterface()
   {
+    requiredGeometry = VertexMeshGeometry.Flat | VertexMeshGeometry.UI;
+    requiredShape    = VertexMeshShape.Rectangle;
   }
 
   // Determines the vertex order of the mesh

@@ -208,8 +208,8 @@ public class VertexMeshPool : MonoBehaviour
 
     foreach (var tmp_Entry in tmp_Pool)
     {
-      // Destroy is deferred and does not run in edit mode, where DestroyImmediate would be needed.
-      Destroy(tmp_Entry.mesh);
+      // DestroyImmediate also runs in edit mode, where deferred Destroy is not allowed.
+      DestroyImmediate(tmp_Entry.mesh);
     }
 
     // Clears the entries after destroying their meshes, so no entry points to a destroyed mesh.

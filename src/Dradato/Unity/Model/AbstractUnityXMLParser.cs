@@ -1,5 +1,6 @@
 using Dradato.Commons.XML;
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -18,8 +19,8 @@ namespace Dradato.Unity.Model
         
 
         /// <summary>
-        /// Returns null unless all three of x, y and z are present. Values use Single.Parse with
-        /// the current culture.
+        /// Returns null unless all three of x, y and z are present. Values are read with a dot
+        /// decimal, whatever the current culture.
         /// </summary>
         public static Vector3? parseVector3(XmlNode node)
         {
@@ -28,7 +29,7 @@ namespace Dradato.Unity.Model
                 return null;
             }
 
-            return new Vector3(Single.Parse(node.Attributes["x"].Value), Single.Parse(node.Attributes["y"].Value), Single.Parse(node.Attributes["z"].Value));
+            return new Vector3(Single.Parse(node.Attributes["x"].Value, CultureInfo.InvariantCulture), Single.Parse(node.Attributes["y"].Value, CultureInfo.InvariantCulture), Single.Parse(node.Attributes["z"].Value, CultureInfo.InvariantCulture));
         }
 
         public static Color? parseColorAttribute(XmlNode node)

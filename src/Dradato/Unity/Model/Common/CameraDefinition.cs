@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -36,27 +37,27 @@ namespace Dradato.Unity.Model.Common
 
             if (node.Attributes["distance"] != null)
 		    {
-                distance = Single.Parse(node.Attributes["distance"].Value);
+                distance = Single.Parse(node.Attributes["distance"].Value, CultureInfo.InvariantCulture);
             }
 
             if (node.Attributes["angle"] != null)
             {
-                angle = Single.Parse(node.Attributes["angle"].Value);
+                angle = Single.Parse(node.Attributes["angle"].Value, CultureInfo.InvariantCulture);
             }
 
             if (node.Attributes["minAngle"] != null)
             {
-                minAngle = Single.Parse(node.Attributes["minAngle"].Value);
+                minAngle = Single.Parse(node.Attributes["minAngle"].Value, CultureInfo.InvariantCulture);
             }
 
             if (node.Attributes["maxAngle"] != null)
             {
-                maxAngle = Single.Parse(node.Attributes["maxAngle"].Value);
+                maxAngle = Single.Parse(node.Attributes["maxAngle"].Value, CultureInfo.InvariantCulture);
             }
 
             if (node.Attributes["minDistance"] != null)
             {
-                minDistance = Single.Parse(node.Attributes["minDistance"].Value);
+                minDistance = Single.Parse(node.Attributes["minDistance"].Value, CultureInfo.InvariantCulture);
 
                 // When only minDistance is given, the start distance is set to it. An explicit
                 // distance always wins, whatever order the attributes appear in.
@@ -68,13 +69,13 @@ namespace Dradato.Unity.Model.Common
 
             if (node.Attributes["maxDistance"] != null)
             {
-                maxDistance = Single.Parse(node.Attributes["maxDistance"].Value);
+                maxDistance = Single.Parse(node.Attributes["maxDistance"].Value, CultureInfo.InvariantCulture);
             }
 
             if (node.Attributes["offset"] != null)
             {
                 // The XML attribute is called "offset" but is stored as the rotation offset.
-                rotOffset = Single.Parse(node.Attributes["offset"].Value);
+                rotOffset = Single.Parse(node.Attributes["offset"].Value, CultureInfo.InvariantCulture);
             }
 
 			// find child nodes
