@@ -184,7 +184,12 @@ public class DradatoTests
         DradatoConsole.Program.Enter("\\");
         Assert.Contains("Set Max FPS to: 30", DradatoConsole.Program.Enter("fps 30"));
         Assert.Equal(30, Application.targetFrameRate);
+        int textures = UnityEngine.Object.FindObjectsOfType<Texture2D>().Length;
         Assert.Matches("^3\\d FPS \\(3\\d\\.\\d ms\\)\nRAM Used:", DradatoConsole.Program.Enter("F11"));
+        // Each time the display is turned on, its three graph textures replace the last ones.
+        DradatoConsole.Program.Enter("F11");
+        DradatoConsole.Program.Enter("F11");
+        Assert.Equal(textures + 3, UnityEngine.Object.FindObjectsOfType<Texture2D>().Length);
         Assert.False(Dradato.Unity.Scene.AbstractSceneController.FindObjectsOfType<DradatoConsole.DemoScene>()[0].IsLoadingAssets);
     }
 }

@@ -132,6 +132,10 @@ public class DradatoUnityTests
         TestAnimationController controller = pump.AddComponent<TestAnimationController>();
         pump.SetActive(true);
         Engine.Frame();
+        // Turned off and on again, the controller still hears each state once.
+        controller.enabled = false;
+        controller.enabled = true;
+        Engine.Frame();
 
         controller.goState("Open");
         Engine.Frame(1f);
@@ -360,6 +364,34 @@ public class DradatoUnityTests
         Assert.Equal(new AbstractExtendedButton[] { c }, checkbox.SelectedButtons);
     }
 
+    private class TestGroup : Dradato.Unity.UI.AbstractUIGroupController
+    {
+        public TestGroup() { uiState = Dradato.Unity.UI.UIState.Visible | Dradato.Unity.UI.UIState.Active; }
+        public override void changeLanguage(string localecode) { }
+        public override void show() { }
+        public override void hide() { }
+    }
+
+    [Fact]
+    public void SymbolButtonKeepsItsPictogramsTextAndGroupsTellTheirStates()
+    {
+        GameObject go = new GameObject("Symbol", typeof(RectTransform));
+        go.SetActive(false);
+        go.AddComponent<Image>();
+        GameObject pictogram = new GameObject("Pictogram", typeof(RectTransform));
+        pictogram.transform.SetParent(go.transform);
+        pictogram.AddComponent<Text>().text = "+";
+        // An unfilled symbol field is serialized as an empty string.
+        go.AddComponent<PictogramSymbolButton>().symbol = "";
+        go.SetActive(true);
+        Engine.Frame();
+        Assert.Equal("+", pictogram.GetComponent<Text>().text);
+
+        TestGroup group = new GameObject("Group").AddComponent<TestGroup>();
+        Assert.True(group.hasState(Dradato.Unity.UI.UIState.Active));
+        Assert.False(group.hasState(Dradato.Unity.UI.UIState.Hidden));
+    }
+
     [Fact]
     public void LanguageButtonSelectsItselfAndChangesTheLanguage()
     {
@@ -383,8 +415,9 @@ public class DradatoUnityTests
         canvas.SetActive(false);
         CustomCursor cursor = canvas.AddComponent<CustomCursor>();
         cursor.cursorImage = new GameObject("CursorImage");
-        cursor.loadingCanvas = new GameObject("LoadingCanvas");
-        cursor.loadingCanvas.SetActive(false);
+        // Left unassigned, the loading canvas is found once it is active.
+        GameObject loading = new GameObject("LoadingCanvas");
+        loading.SetActive(false);
         canvas.SetActive(true);
         CursorBehaviour over = new GameObject("Pump").AddComponent<CursorBehaviour>();
         over.cursorState = CustomCursor.CursorStates.pointerCursor;
@@ -402,12 +435,12 @@ public class DradatoUnityTests
         Assert.Same(textures["hand-closed"], UnityEngine.Cursor.texture);
 
         Input.SetMousePosition(new Vector3(120, 80, 0));
-        cursor.loadingCanvas.SetActive(true);
+        loading.SetActive(true);
         Engine.Frame();
         Assert.Equal(new Vector3(120, 80, 0), cursor.cursorImage.transform.position);
         Assert.False(UnityEngine.Cursor.visible);
         Assert.True(cursor.cursorImage.activeSelf);
-        cursor.loadingCanvas.SetActive(false);
+        loading.SetActive(false);
         Engine.Frame();
         Assert.True(UnityEngine.Cursor.visible);
         Assert.Equal(CustomCursor.CursorStates.dragableCursor, cursor.CursorState);

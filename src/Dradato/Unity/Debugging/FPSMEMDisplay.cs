@@ -172,11 +172,24 @@ namespace Dradato.Unity.Debugging
             return this.critical;
         }
 
+        public void OnDestroy()
+        {
+            this.destroyGraphTextures();
+        }
+
+        private void destroyGraphTextures()
+        {
+            Destroy(this.background);
+            Destroy(this.fpsGraph);
+            Destroy(this.memGraph);
+        }
+
         /// <summary>
-        /// Initializes the graph textures.
+        /// Initializes the graph textures, releasing those of an earlier init.
         /// </summary>
         private void initGraphTextures()
         {
+            this.destroyGraphTextures();
             // The background stays uninitialised; drawBG tints it with GUI.color, so its own
             // pixels are not meant to show.
             this.background = new Texture2D(this.displayWidth, this.displayHeight, TextureFormat.ARGB32, false);

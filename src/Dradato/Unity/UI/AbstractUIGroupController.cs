@@ -19,11 +19,10 @@ namespace Dradato.Unity.UI {
         }
 
         /// <summary>
-        /// This returns true when none of the bits in the given state are set on uiState, which is
-        /// the opposite of what the name suggests.
+        /// This returns true when any of the bits in the given state is set on uiState.
         /// </summary>
         public bool hasState (UIState state) {
-            if ( 0 == (this.uiState & state)) {
+            if ( 0 != (this.uiState & state)) {
                 return true;
             }
             return false;

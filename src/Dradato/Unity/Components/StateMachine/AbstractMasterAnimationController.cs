@@ -237,7 +237,10 @@ namespace Dradato.Unity.Components.StateMachine
 					state.name = o.stateName;
 					state.type = AnimatorStateType.Default;
 					
-					// Add throws if two observers name the same state.
+					// A state that a second observer names is registered once.
+					if (registeredStateMachineStates.ContainsKey(stateHash)) {
+						continue;
+					}
 					registeredStateMachineStates.Add( stateHash, state);
 					registeredStates.Add( state );
 				}
@@ -253,24 +256,26 @@ namespace Dradato.Unity.Components.StateMachine
 				
 			} else {
 				
-				// Runs once on the change from Init to ready. Going back to Init through OnDisable
-				// and then ready again subscribes the handlers a second time.
+				// Runs on each change from Init to ready. Going back to Init through OnDisable and then
+				// ready again drops the handlers before subscribing them, so each is called once.
 				if(controllerState == MACState.Init) {
 					
 					StateMachineObserver[] observers = animator.GetBehaviours<StateMachineObserver>();
 					for(int i = 0; i < observers.Length; i++) {
 						if(observers[i].callbackOnEnter) {
+							observers[i].EventStateEntered -= observerEnterStateCallback;
 							observers[i].EventStateEntered += observerEnterStateCallback;
 						}
 						
 						if(observers[i].callbackOnExit) {
+							observers[i].EventStateExited -= observerExitStateCallback;
 							observers[i].EventStateExited += observerExitStateCallback;
 						}
 					}
 				}
 				
 				// Paused is derived from speed 0, no matter how the speed came to be zero.
-				if(animationSpeed == 0f) {
+				if(animator.speed == 0f) {
 					controllerState = MACState.Paused;
 				} else {
 					controllerState = MACState.Playing;

@@ -135,9 +135,8 @@ namespace Dradato.Unity.Scene.Cam {
                     vRotationOffset = Mathf.SmoothStep(vRotationOffset, verticalRotationOffset, Time.deltaTime * 5);
                 }
 
-                // The horizontal offset is passed eased while the vertical one is passed as its
-                // raw target value.
-                setOffset(hRotationOffset, verticalRotationOffset);
+                // Both offsets are passed eased.
+                setOffset(hRotationOffset, vRotationOffset);
             }
 
             if (autoMode) {

@@ -201,11 +201,12 @@ namespace Dradato.Unity.UI.Buttons {
         }
 
         /// <summary>
-        /// Interactability follows the nearest CanvasGroup among the parents; this needs such a
-        /// group to exist.
+        /// Interactability follows the nearest CanvasGroup among the parents; with none left, the
+        /// button is interactable.
         /// </summary>
         protected override void OnCanvasGroupChanged () {
-            this.isInteractable = GetComponentInParent<CanvasGroup>().interactable;
+            CanvasGroup group = GetComponentInParent<CanvasGroup>();
+            this.isInteractable = group == null || group.interactable;
         }
     }
 }

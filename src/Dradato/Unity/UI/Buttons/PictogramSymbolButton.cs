@@ -39,7 +39,7 @@ namespace Dradato.Unity.UI.Buttons {
 			if (symbolFont == null) {
 				symbolFont = componentSymbol.font;
 			}
-			if (symbol == null) {
+			if (string.IsNullOrEmpty(symbol)) {
 				symbol = componentSymbol.text;
 			}
 		}

@@ -108,7 +108,8 @@ namespace Dradato.Unity.UI.Cursor {
 		
 		// Use this for initialization
 		protected void Start () {
-			if(cursorImage == null || loadingCanvas == null){
+			// A loadingCanvas left unassigned is looked up by Update.
+			if(cursorImage == null){
 				return;
 			}
 			if((!ST4UConfig.Instance.Input.IsCursorVisible)){
