@@ -231,16 +231,16 @@ namespace Dradato.Unity.Components.StateMachine
 						
 						continue;
 					}
+					// A state that a second observer names is registered once.
+					if (registeredStateMachineStates.ContainsKey(stateHash)) {
+						continue;
+					}
 
 					AnimatorState state = new AnimatorState();
 					state.idHash = stateHash;
 					state.name = o.stateName;
 					state.type = AnimatorStateType.Default;
 					
-					// A state that a second observer names is registered once.
-					if (registeredStateMachineStates.ContainsKey(stateHash)) {
-						continue;
-					}
 					registeredStateMachineStates.Add( stateHash, state);
 					registeredStates.Add( state );
 				}
