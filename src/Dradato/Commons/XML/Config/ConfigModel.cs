@@ -210,7 +210,7 @@ namespace Dradato.Commons.XML.Config
 		/// </summary>
 		bool parseGraphics()
 		{
-			XmlNodeList nodelist = rootNode.SelectNodes( "/" + ROOT_NODE + "/" + DOC_NODE + "/graphics" );
+			XmlNodeList nodelist = rootNode.SelectNodes( "/" + ROOT_NODE + "/" + DOC_NODE + "/" + ST4UGraphics.NODE_NAME );
 			
 			graphics = new List<ST4UGraphics>();
 			
@@ -234,7 +234,7 @@ namespace Dradato.Commons.XML.Config
 
 		bool parseInput()
 		{
-			XmlNode node = rootNode.SelectSingleNode( "/" + ROOT_NODE + "/" + DOC_NODE + "/input" );
+			XmlNode node = rootNode.SelectSingleNode( "/" + ROOT_NODE + "/" + DOC_NODE + "/" + ST4UInput.NODE_NAME );
 			
 			if( node != null )
 				input = new ST4UInput(node);

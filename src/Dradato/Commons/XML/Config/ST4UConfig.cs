@@ -32,7 +32,7 @@ namespace Dradato.Commons.XML.Config
         // instances.
         if (instance == null)
           instatiate();
-        return (ST4UConfig)instance;
+        return instance;
       }
     }
 

@@ -387,8 +387,7 @@ namespace Dradato.Commons.XML.Config
         this.upright = true;
         this.displayRes = EnumHelper<DisplayResolution>.getEnumFromDesc(height + "x" + width);
       }
-      // Reads the DisplayRes description through EnumHelper<AspectRatio>, as written.
-      this.displayResString = EnumHelper<AspectRatio>.GetDescFromEnum(displayRes);
+      this.displayResString = EnumHelper<DisplayResolution>.GetDescFromEnum(displayRes);
       this.createDisplayResLists();
 
       // The quality child is required, though each of its attributes is optional; missing
