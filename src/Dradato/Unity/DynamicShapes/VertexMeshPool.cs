@@ -74,7 +74,7 @@ public class VertexMeshPool : MonoBehaviour
   public static List<MeshPoolReference> PoolReferences
   {
     // Returns a snapshot copy, so callers can change the pool while iterating this list.
-    get { return thePool.Values.ToList<MeshPoolReference>();; }
+    get { return thePool.Values.ToList<MeshPoolReference>(); }
   }
 
   // * * * * * * * * * * * * * * * * * * * * *

@@ -501,7 +501,7 @@ namespace Dradato.Unity.Debugging.Console
             }
             else if (type == MessageType.Error)
             {
-                this.outputComponent.text += "<color=#ff0000ff><b>[CMD ERROR]:</b> " + msg + "</color>\n";
+                this.outputComponent.text += COLOR_TAG_ERROR + "<b>[CMD ERROR]:</b> " + msg + "</color>\n";
             }
             else if (type == MessageType.Output)
             {
@@ -516,7 +516,7 @@ namespace Dradato.Unity.Debugging.Console
         public void clear()
         {
             // Replaces all output, history of lines included; the command history is not touched.
-            this.outputComponent.text = "<color=#55a1ff><b> >> READY</b></color>\n";
+            this.outputComponent.text = COLOR_TAG_ALL + "<b> >> READY</b></color>\n";
         }
     }
 }

@@ -9,12 +9,12 @@ using UnityEngine;
 namespace Dradato.Unity.Model.UI
 {
     /// <summary>
-    /// 统一管理UI相关配置
-    /// (字体,文字)
+    /// Holds the UI settings in one place:
+    /// the fonts and the texts.
     /// </summary>
     public class UnityUI : AbstractUnityXMLParser
     {
-        public const string SYSTEM_FILE_PATH = "DATA/system/ui.xml";//system-level 配置文件
+        public const string SYSTEM_FILE_PATH = "DATA/system/ui.xml"; // the system-level settings file
 
         protected static UnityUI instance;
 
@@ -55,7 +55,7 @@ namespace Dradato.Unity.Model.UI
         }
 
         /// <summary>
-        /// 异步加载XML
+        /// Loads and parses the XML over several frames.
         /// </summary>
         public override IEnumerator loadAndParseDocAsync()
         {
@@ -68,12 +68,12 @@ namespace Dradato.Unity.Model.UI
         }
 
         /// <summary>
-        /// 解析UIFonts
+        /// Parses the UIFonts.
         /// </summary>
         protected bool parseUIFont()
         {
             XmlNodeList nodes = rootNode.SelectNodes("/" + AbstractXMLParser.ROOT_NODE + "/" + DOC_NODE + "/" +
-                                                     "UIFont");
+                                                     UIFont.NODE_NAME);
             foreach (XmlNode node in nodes)
             {
                 UIFont uiFont = new UIFont(node);
@@ -94,7 +94,7 @@ namespace Dradato.Unity.Model.UI
         }
 
         /// <summary>
-        /// 解析UITexts
+        /// Parses the UITexts.
         /// </summary>
         protected bool parseUIText()
         {
@@ -146,7 +146,7 @@ namespace Dradato.Unity.Model.UI
         }
 
         /// <summary>
-        /// 获取指定语言的文字配置
+        /// The label's text in the given language.
         /// </summary>
         /// <param name="labelid"></param>
         /// <param name="localecode"></param>
