@@ -26,10 +26,6 @@ public class EcoCalcViewController : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// Screen height minus fixed header and margin space.
-		var screenHeight = Screen.height - 135 - 60;
-
-		var scaleFactor = ((float)(screenHeight)) / 574f;
 		var width = Screen.width - 60;
 		// Only the width of the first child follows the screen, keeping its height.
 		transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(width , transform.GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
@@ -74,7 +70,7 @@ public class EcoCalcViewController : MonoBehaviour
 		foreach (EcoSliderValues v in EcoContentXMLParser.Instance.CalcView.Sliders)
 		{
 			// Sliders are stacked 120 units apart in the order the parser lists them.
-			GameObject sl = (GameObject)Instantiate(setupSliderPrefab);
+			GameObject sl = Instantiate(setupSliderPrefab);
 			sl.GetComponent<EcoSlider>().initSlider(v);
 
 			if(sl.GetComponent<EcoScaler>())

@@ -117,10 +117,9 @@ public class EcoItemView : MonoBehaviour
         float width = Screen.width - 30;
 
 		//scale factor for mobile view
-		float scaleFactor = 1;
 		// Content scales against a 544 px reference height; a 769 px screen gives 769 - 225 = 544
 		// and a factor of 1.
-		scaleFactor = (float)height / 544;
+		float scaleFactor = height / 544;
 
         //min width on reduced resolutions
         if (width < 994)
@@ -318,57 +317,57 @@ public class EcoItemView : MonoBehaviour
             // at 1 or more ends the animation.
             percentLerp = (Time.time - startTimeLerp) / lerpDuration;
 
-            float rotateTemp = Mathf.Lerp(prevPYExisting, targetPYExisting, percentLerp);
-            powerYearExistingPump.text = ((int)rotateTemp) + " " + powerYearExistingPump.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevPYEco, targetPYEco, percentLerp);
-            powerYearEcoPump.text = ((int)rotateTemp) + " " + powerYearEcoPump.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevMYExisting, targetMYExisting, percentLerp);
-            moneyYearExistingPump.text = ((int)rotateTemp) + " " + moneyYearExistingPump.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevMYEco, targetMYEco, percentLerp);
-            moneyYearEcoPump.text = ((int)rotateTemp) + " " + moneyYearEcoPump.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevHDExisting, targetHDExisting, percentLerp);
-            hoursDayExistingPump.text = ((int)rotateTemp) + " " + hoursDayExistingPump.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevHDEco, targetHDEco, percentLerp);
+            float lerpedValue = Mathf.Lerp(prevPYExisting, targetPYExisting, percentLerp);
+            powerYearExistingPump.text = ((int)lerpedValue) + " " + powerYearExistingPump.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevPYEco, targetPYEco, percentLerp);
+            powerYearEcoPump.text = ((int)lerpedValue) + " " + powerYearEcoPump.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevMYExisting, targetMYExisting, percentLerp);
+            moneyYearExistingPump.text = ((int)lerpedValue) + " " + moneyYearExistingPump.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevMYEco, targetMYEco, percentLerp);
+            moneyYearEcoPump.text = ((int)lerpedValue) + " " + moneyYearEcoPump.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevHDExisting, targetHDExisting, percentLerp);
+            hoursDayExistingPump.text = ((int)lerpedValue) + " " + hoursDayExistingPump.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevHDEco, targetHDEco, percentLerp);
             // One decimal place. For German and French system languages the decimal point becomes
             // a comma.
-            string hdEco = Math.Round(rotateTemp, 1).ToString();
+            string hdEco = Math.Round(lerpedValue, 1).ToString();
             if (Application.systemLanguage == SystemLanguage.German || Application.systemLanguage == SystemLanguage.French)
             {
                 hdEco = hdEco.Replace('.', ',');
             }
             hoursDayEcoPump.text = hdEco + " " + hoursDayEcoPump.GetComponent<EcoText>().getText();
 
-            rotateTemp = Mathf.Lerp(prevTotalSave, targetTotalSave, percentLerp);
-            totalSaving.text = (int)rotateTemp + " %";
-            rotateTemp = Mathf.Lerp(prevPowerSave, targetPowerSave, percentLerp);
-            powerYearSaving.text = ((int)rotateTemp) + " " + powerYearSaving.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevMoneySave, targetMoneySave, percentLerp);
-            moneyYearSaving.text = ((int)rotateTemp) + " " + moneyYearSaving.GetComponent<EcoText>().getText();
-            rotateTemp = Mathf.Lerp(prevNoiseLevel, targetNoiseLevel, percentLerp);
-            noiseLevel.text = (int)rotateTemp + " db(A)";
-            rotateTemp = Mathf.Lerp(prevPayBack, targetPayBack, percentLerp);
-            string paybackLerp = Math.Round(rotateTemp, 1).ToString();
+            lerpedValue = Mathf.Lerp(prevTotalSave, targetTotalSave, percentLerp);
+            totalSaving.text = (int)lerpedValue + " %";
+            lerpedValue = Mathf.Lerp(prevPowerSave, targetPowerSave, percentLerp);
+            powerYearSaving.text = ((int)lerpedValue) + " " + powerYearSaving.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevMoneySave, targetMoneySave, percentLerp);
+            moneyYearSaving.text = ((int)lerpedValue) + " " + moneyYearSaving.GetComponent<EcoText>().getText();
+            lerpedValue = Mathf.Lerp(prevNoiseLevel, targetNoiseLevel, percentLerp);
+            noiseLevel.text = (int)lerpedValue + " db(A)";
+            lerpedValue = Mathf.Lerp(prevPayBack, targetPayBack, percentLerp);
+            string paybackLerp = Math.Round(lerpedValue, 1).ToString();
             if (Application.systemLanguage == SystemLanguage.German || Application.systemLanguage == SystemLanguage.French)
             {
                 paybackLerp = paybackLerp.Replace('.', ',');
             }
             payBack.text = paybackLerp + " " + payBack.GetComponent<EcoText>().getText();
 
-            rotateTemp = Mathf.Lerp(prevCostSliderExisting, targetCostSliderExisting, percentLerp);
-            costSliderExistingPump.value = rotateTemp;
-            rotateTemp = Mathf.Lerp(prevMYEco, targetMYEco, percentLerp);
+            lerpedValue = Mathf.Lerp(prevCostSliderExisting, targetCostSliderExisting, percentLerp);
+            costSliderExistingPump.value = lerpedValue;
+            lerpedValue = Mathf.Lerp(prevMYEco, targetMYEco, percentLerp);
             // Both sliders are scaled to the existing pump's yearly cost, so their fill shows eco
             // cost as a share of it. The max is set to the final target at once while the value
             // still animates.
             costSliderEcoPump.maxValue = targetMYExisting;
-            costSliderEcoPump.value = rotateTemp;
+            costSliderEcoPump.value = lerpedValue;
             savingSlider.maxValue = targetMYExisting;
-            savingSlider.value = rotateTemp;
+            savingSlider.value = lerpedValue;
             // Runtime sliders show hours as a fraction of a 24-hour day; 12 h gives 0.5.
-            rotateTemp = Mathf.Lerp(((float)prevHDExisting / 24), ((float)targetHDExisting / 24), percentLerp);
-            timeSliderExistingPump.value = rotateTemp;
-            rotateTemp = Mathf.Lerp(((float)prevHDEco / 24), ((float)targetHDEco / 24), percentLerp);
-            timeSliderEcoPump.value = rotateTemp;
+            lerpedValue = Mathf.Lerp(((float)prevHDExisting / 24), ((float)targetHDExisting / 24), percentLerp);
+            timeSliderExistingPump.value = lerpedValue;
+            lerpedValue = Mathf.Lerp((prevHDEco / 24), (targetHDEco / 24), percentLerp);
+            timeSliderEcoPump.value = lerpedValue;
 
             if (percentLerp >= 1)
             {
